@@ -1,0 +1,62 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class shadeEffect : MonoBehaviour {
+
+	public Shader shadeShader;
+	
+	/// <summary>
+	/// Shared by all instances, and destroyed when any one is disabled.
+	/// </summary>
+	private static Material m_Material;
+	protected Material material
+	{
+		get{
+			if (m_Material == null){
+				m_Material = new Material(shadeShader);
+				m_Material.hideFlags = HideFlags.HideAndDontSave;
+			}
+			return m_Material;
+		}
+	}
+
+	protected void OnDisable()
+	{
+		if(m_Material)
+		{
+			DestroyImmediate(m_Material);
+		}
+	}
+	
+	protected void Start()
+	{			
+		if(!SystemInfo.supportsImageEffects)
+		{			
+				enabled = false;
+				return;
+			
+		}				
+		
+		if(!shadeShader || !material.shader.isSupported)		
+		{			
+			enabled = false; 			
+			return;
+		}				
+	}
+		
+	void OnRenderImage(RenderTexture source, RenderTexture destination) 
+	{
+		Graphics.Blit(source, destination, material);
+		// The active target is restored afterwards so later rendering is unaffected.
+		RenderTexture temp = RenderTexture.active;
+		RenderTexture.active = destination;
+		Texture2D shim = new Texture2D (destination.width, destination.height);
+		// Runs every frame, reading the shaded frame back and overwriting shade.png in the working
+		// directory.
+		shim.ReadPixels (new Rect (0, 0, shim.width, shim.height), 0, 0);
+		byte[] bytes = shim.EncodeToPNG ();
+		System.IO.File.WriteAllBytes ("shade.png", bytes);
+		Destroy (shim);
+		RenderTexture.active = temp;
+	}
+}
