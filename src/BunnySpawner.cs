@@ -103,7 +103,7 @@ public class BunnySpawner : MonoBehaviour {
         if (audio.clip == null)
         {
             // Fallback clip so the scene still plays when opened without a song chosen beforehand.
-            audio.clip = Resources.Load<AudioClip>("125_4");
+            audio.clip = Resources.Load<AudioClip>("Songs/125_4");
         }
     }
 
