@@ -142,6 +142,8 @@ public class LevelTests : EngineTest
         Level l = Build(2);
         Assert.Equal("125_4", l.music.clip.name);
         BunnyJump first = l.creatures[0], second = l.creatures[1];
+        Vector3 spawn = first.transform.position;
+        Assert.Equal(1f, spawn.x * spawn.x / 49 + spawn.y * spawn.y / (3.5407f * 3.5407f), 2);
 
         // 2.2 s is in the second half of a beat: the error blocks taps through the next beat (2.4 s).
         RunTo(l, 2.2f);
@@ -157,6 +159,7 @@ public class LevelTests : EngineTest
         Assert.False(first.isDying);
 
         RunTo(l, 2.88f);
+        Assert.True(first.transform.position.magnitude < spawn.magnitude / 2);
         TapOn(first.gameObject);
         Assert.True(first.isDying);
         Vector3 burst = first.transform.position;
@@ -230,7 +233,7 @@ public class LevelTests : EngineTest
         GlobalData.SelectGod(GlobalData.Gods.BEAR, false);
         PlayerPrefs.SetInt("125progress", saved);
         GlobalData.tryCount = tries;
-        Level l = Build(180);
+        Level l = Build(12);
         RunTo(l, 2.88f);
         TapOn(l.creatures[0].gameObject);
         RunUntilDeath(l);
@@ -295,7 +298,7 @@ public class LevelTests : EngineTest
 
         Application.LoadLevel("GameScreen");
         EngineHost.Frame();
-        Level l = Build(180);
+        Level l = Build(12);
         RunUntilDeath(l);
         EngineHost.Click(l.retry);
         EngineHost.Frame();
@@ -306,7 +309,7 @@ public class LevelTests : EngineTest
         Assert.False(l.god);
         Assert.Equal("GameScreen", Application.loadedLevelName);
 
-        l = Build(180);
+        l = Build(12);
         RunUntilDeath(l);
         int song = GlobalData.songID;
         EngineHost.Run(1.1f);
@@ -320,7 +323,7 @@ public class LevelTests : EngineTest
 
         Application.LoadLevel("GameScreen");
         EngineHost.Frame();
-        l = Build(180);
+        l = Build(12);
         RunUntilDeath(l);
         EngineHost.Run(1.1f);
         EngineHost.Click(l.menu);
