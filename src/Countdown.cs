@@ -74,7 +74,7 @@ public class Countdown : MonoBehaviour {
         // Counts whole beats in the clip, e.g. a 30 s clip at beat 0.5 gives 60; each drop below
         // this fires a burst.
         currentCount = Mathf.FloorToInt(length / beat);
-        freq = 1 / timeSource.clip.frequency;
+        freq = 1f / timeSource.clip.frequency;
         timeSource.Play();
     }
 
