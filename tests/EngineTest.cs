@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -9,12 +11,27 @@ using UnityEngine;
 /// </summary>
 public abstract class EngineTest
 {
+    // Invoking a type initializer again does nothing on .NET 10, so the statics' first values are
+    // kept once and put back before every test (arrays as copies, as some are changed in place).
+    static readonly Dictionary<FieldInfo, object> firstValues = FirstValues();
+
+    static Dictionary<FieldInfo, object> FirstValues()
+    {
+        Dictionary<FieldInfo, object> values = new Dictionary<FieldInfo, object>();
+        foreach (Type t in typeof(GlobalData).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) values[f] = f.GetValue(null);
+        }
+        return values;
+    }
+
     protected EngineTest()
     {
         EngineHost.Reset();
-        foreach (Type t in typeof(GlobalData).Assembly.GetTypes())
-            if (t.TypeInitializer != null && t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).All(f => !f.IsInitOnly))
-                t.TypeInitializer.Invoke(null, null);
+        foreach (KeyValuePair<FieldInfo, object> v in firstValues)
+            v.Key.SetValue(null, v.Value is Array a ? a.Clone() : v.Value);
     }
 
     /// <summary>A live object with the given components, added in order.</summary>
