@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -9,12 +10,19 @@ using UnityEngine;
 /// </summary>
 public abstract class EngineTest
 {
+    // The runtime runs a type initializer only once (invoking it again does nothing), so the
+    // statics' first values are kept once and written back before each test; arrays as copies.
+    static readonly (FieldInfo field, object value)[] firstValues = typeof(GlobalData).Assembly.GetTypes()
+        .Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly); })
+        .Where(f => !f.IsInitOnly && !f.IsLiteral)
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
     protected EngineTest()
     {
         EngineHost.Reset();
-        foreach (Type t in typeof(GlobalData).Assembly.GetTypes())
-            if (t.TypeInitializer != null && t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).All(f => !f.IsInitOnly))
-                t.TypeInitializer.Invoke(null, null);
+        foreach (var (field, value) in firstValues)
+            field.SetValue(null, value is Array a ? a.Clone() : value);
     }
 
     /// <summary>A live object with the given components, added in order.</summary>
