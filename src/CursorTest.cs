@@ -19,7 +19,7 @@ public class CursorTest : MonoBehaviour {
         zoneWidth = zone.GetComponent<SpriteRenderer>().bounds.size.x;
         sliderWidth = slider.GetComponent<SpriteRenderer>().bounds.size.x / 2;
         cachedRenderer = GetComponent<SpriteRenderer>();
-        freq = 1 / source.clip.frequency;
+        freq = 1.0f / source.clip.frequency;
     }
 
     // Update is called once per frame

@@ -17,7 +17,7 @@ public class CursorTestMusic : MonoBehaviour {
         zoneWidth = zone.GetComponent<SpriteRenderer>().bounds.size.x;
         sliderWidth = slider.GetComponent<SpriteRenderer>().bounds.size.x / 2;
         cachedRenderer = GetComponent<SpriteRenderer>();
-        freq = 1 / timeSource.clip.frequency;
+        freq = 1.0f / timeSource.clip.frequency;
     }
 
     // Update is called once per frame
