@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -9,12 +10,24 @@ using UnityEngine;
 /// </summary>
 public abstract class EngineTest
 {
+    /// <summary>
+    /// The scripts' statics as their initializers left them, taken before the first test: the
+    /// runtime runs a type initializer once only, even when invoked again.
+    /// </summary>
+    static readonly (FieldInfo field, object value)[] firstValues = typeof(GlobalData).Assembly.GetTypes()
+        .SelectMany(t =>
+        {
+            RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            return t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+        })
+        .Where(f => !f.IsInitOnly && !f.IsLiteral)
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
     protected EngineTest()
     {
         EngineHost.Reset();
-        foreach (Type t in typeof(GlobalData).Assembly.GetTypes())
-            if (t.TypeInitializer != null && t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).All(f => !f.IsInitOnly))
-                t.TypeInitializer.Invoke(null, null);
+        foreach ((FieldInfo field, object value) in firstValues)
+            field.SetValue(null, value is Array array ? array.Clone() : value);
     }
 
     /// <summary>A live object with the given components, added in order.</summary>
