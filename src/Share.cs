@@ -86,13 +86,15 @@ public class Share : MonoBehaviour
     {
       if (toFacebook)
       {
-       // Only sets a flag, which the next post-render clears.
+       // The flag is cleared by the next post-render.
        capture = true;
+       StartCoroutine("OpenFacebook");
       }
 
       if (toTwitter)
       {
        capture = true;
+       StartCoroutine("OpenTwitter");
       }
     }
 }
