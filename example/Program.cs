@@ -10,33 +10,6 @@ using Object = UnityEngine.Object;
 
 static class Program
 {
-    static GameObject Add(GameObject parent, string name, params Type[] types)
-    {
-        GameObject g = parent == null ? EngineHost.Prefab(name) : new GameObject(name);
-        if (parent != null) g.transform.parent = parent.transform;
-        foreach (Type t in types) g.AddComponent(t);
-        return g;
-    }
-
-    static GameObject Sprite(GameObject parent, string name, string tag, float x, float y, params Type[] types)
-    {
-        GameObject g = Add(parent, name, new[] { typeof(SpriteRenderer) }.Concat(types).ToArray());
-        g.tag = tag;
-        g.transform.position = new Vector3(x, y, 0);
-        g.GetComponent<SpriteRenderer>().sprite = SpriteManager.GetInstance().sprites["again"];
-        return g;
-    }
-
-    static Percentage Digits(GameObject parent, string name, string tag)
-    {
-        Percentage p = Sprite(parent, name, tag, 0, 1, typeof(Percentage)).GetComponent<Percentage>();
-        p.numbers = SpriteManager.GetInstance().spritesArrays["bunny_kill"].Take(10).ToArray();
-        p.ones = Add(p.gameObject, "Ones", typeof(SpriteRenderer));
-        p.tenths = Add(p.gameObject, "Tenths", typeof(SpriteRenderer));
-        p.parent = p.gameObject;
-        return p;
-    }
-
     /// <summary>The engine's part of a tap: OnMouseDown on the button under it, or else a touch.</summary>
     static void Deliver(float x, float y)
     {
@@ -65,50 +38,11 @@ static class Program
         Application.LoadLevel("GameScreen");
         EngineHost.Frame();
 
-        // The GameScreen scene, built inactive with its fields set, then woken at once as a level load does.
-        GameObject scene = new GameObject("GameScreen");
-        scene.SetActive(false);
-        GameObject cam = Add(scene, "Main Camera", typeof(Camera), typeof(effects), typeof(Shake), typeof(MissFrame));
-        cam.tag = "MainCamera";
-        cam.GetComponent<effects>().effectShader = cam.GetComponent<effects>().shadeShader = Shader.Find("Hidden/effects");
-        AudioSource music = Add(scene, "Audio Manager", typeof(AudioSource)).GetComponent<AudioSource>();
-        GameObject screen = Add(scene, "Screen");
-        Add(screen, "Particles", typeof(ParticleSystem), typeof(CustomMenuPaticles)).GetComponent<CustomMenuPaticles>().autoColors = true;
-        AudioSource offbeat = Add(scene, "Offbeat", typeof(AudioSource)).GetComponent<AudioSource>();
-        offbeat.clip = Resources.Load<AudioClip>("Songs/1_nabeh_90");
-        Add(scene, "ButtonAudio", typeof(AudioSource));
-        Add(scene, "Burst", typeof(SpriteRenderer), typeof(InitialScale));
-        GameObject particles = Add(null, "Death particles", typeof(ParticleSystem));
-        GameObject godObject = Add(scene, "God", typeof(SpriteRenderer), typeof(GodDeath), typeof(Dance), typeof(AudioSource));
-        GodDeath death = godObject.GetComponent<GodDeath>();
-        death.deathParticlesRhino = death.deathParticlesBear = death.deathParticlesBull = particles;
-        death.audio = music;
-        CursorMovement cursor = Add(scene, "Cursor", typeof(SpriteRenderer), typeof(CursorMovement)).GetComponent<CursorMovement>();
-        cursor.slider = Sprite(scene, "Slider", "Untagged", 0, -2);
-        cursor.zone = Sprite(scene, "Zone", "Untagged", 0, -2);
-        GameObject finish = Add(scene, "Finish");
-        finish.SetActive(false);
-        BunnySpawner spawner = Add(scene, "Spawner", typeof(BunnySpawner)).GetComponent<BunnySpawner>();
-        spawner.maxCount = 180;
-        spawner.missing = true;
-        spawner.audio = music;
-        spawner.finnish = finish;
-        spawner.cursor = cursor;
-        spawner.dance = godObject.GetComponent<Dance>();
-        spawner.bunnyPrefab = Add(null, "Bunny", typeof(SpriteRenderer), typeof(BunnyJump));
-        spawner.bunnyPrefab.GetComponent<BunnyJump>().bloodParticles = particles;
-        spawner.offbeat = Add(null, "Offbeat marker", typeof(SpriteRenderer), typeof(OffBeatEffect));
-        spawner.FXParticles = Add(null, "Hit", typeof(ParticleSystem), typeof(CustomParticles));
-        spawner.percentage = Digits(scene, "Percentage", "IngameUI").gameObject;
-        Sprite(scene, "Pause", "IngameUI", 3.8f, 2f, typeof(Pause), typeof(FadeOutUnmuted), typeof(BoxCollider2D));
-        Sprite(scene, "Paused", "PausedUI", 0, 0);
-        spawner.GOPercentage = death.GOPercentage = Digits(scene, "Game over percentage", "GameOverUI").gameObject;
-        Sprite(scene, "Retry", "GameOverUI", 0, -1.5f, typeof(RetryClick), typeof(BoxCollider2D));
-        Sprite(scene, "Shuffle", "GameOverUI", -2.5f, -1.5f, typeof(Shuffle), typeof(BoxCollider2D));
-        Sprite(scene, "Menu", "GameOverUI", 2.5f, -1.5f, typeof(GameToMenu), typeof(BoxCollider2D)).GetComponent<GameToMenu>().screen = screen;
-        death.bubble = Sprite(scene, "Bubble", "GameOverUI", -2.5f, -0.5f);
-        scene.SetActive(true);
-
+        GameScreen level = GameScreen.Build(180);
+        level.offbeat.clip = Resources.Load<AudioClip>("Songs/1_nabeh_90");
+        GameObject scene = level.scene, screen = level.screen, finish = level.finish;
+        AudioSource music = level.music, offbeat = level.offbeat;
+        GodDeath death = level.death;
         Console.WriteLine(god + ": song " + GlobalData.song.name + ", a beat every " + GlobalData.beat + " s");
         BunnyJump[] creatures = null;
         int errors = 0, kills = 0, lastBeat = -1;

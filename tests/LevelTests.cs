@@ -7,112 +7,16 @@ using Object = UnityEngine.Object;
 /// <summary>J13 to J17: a level of the GameScreen scene, played by frames, taps and clicks.</summary>
 public class LevelTests : EngineTest
 {
-    /// <summary>The objects of the scene that the tests read or click.</summary>
-    class Level
+    static GameScreen Build(uint creatures)
     {
-        public GameObject scene, screen, god, finish, pause, pausedUI, ingameUI, retry, shuffle, menu, bubble;
-        public AudioSource music;
-        public Percentage goPercentage;
-        public BunnyJump[] creatures;
-    }
-
-    static GameObject Add(GameObject parent, string name, params Type[] types)
-    {
-        GameObject g = new GameObject(name);
-        g.transform.parent = parent.transform;
-        foreach (Type t in types) g.AddComponent(t);
-        return g;
-    }
-
-    static GameObject Asset(string name, params Type[] types)
-    {
-        GameObject g = EngineHost.Prefab(name);
-        foreach (Type t in types) g.AddComponent(t);
-        return g;
-    }
-
-    static GameObject Ui(GameObject parent, string name, string tag, float x, float y, params Type[] types)
-    {
-        GameObject g = Add(parent, name, new[] { typeof(SpriteRenderer) }.Concat(types).ToArray());
-        g.tag = tag;
-        g.transform.position = new Vector3(x, y, 0);
-        g.GetComponent<SpriteRenderer>().sprite = SpriteManager.GetInstance().sprites["again"];
-        return g;
-    }
-
-    static Percentage Digits(GameObject parent, string name, string tag)
-    {
-        Percentage p = Ui(parent, name, tag, 0, 0, typeof(Percentage)).GetComponent<Percentage>();
-        p.numbers = SpriteManager.GetInstance().spritesArrays["bunny_kill"].Take(10).ToArray();
-        p.ones = Add(p.gameObject, "Ones", typeof(SpriteRenderer));
-        p.tenths = Add(p.gameObject, "Tenths", typeof(SpriteRenderer));
-        p.parent = p.gameObject;
-        return p;
-    }
-
-    /// <summary>
-    /// The GameScreen scene: built inactive with its fields set, then woken at once as a level load
-    /// does; the first frame starts it (the song starts at 0).
-    /// </summary>
-    static Level Build(uint creatures)
-    {
-        Level l = new Level();
-        GameObject s = l.scene = new GameObject("GameScreen");
-        s.SetActive(false);
-        GameObject cam = Add(s, "Main Camera", typeof(Camera), typeof(effects), typeof(Shake), typeof(MissFrame));
-        cam.tag = "MainCamera";
-        cam.GetComponent<effects>().effectShader = cam.GetComponent<effects>().shadeShader = Shader.Find("Hidden/effects");
-        l.music = Add(s, "Audio Manager", typeof(AudioSource)).GetComponent<AudioSource>();
-        l.screen = Add(s, "Screen");
-        Add(l.screen, "Particles", typeof(ParticleSystem), typeof(CustomMenuPaticles)).GetComponent<CustomMenuPaticles>().autoColors = true;
-        Add(s, "Offbeat", typeof(AudioSource));
-        Add(s, "ButtonAudio", typeof(AudioSource));
-        Add(s, "Burst", typeof(SpriteRenderer), typeof(InitialScale));
-        GameObject particles = Asset("Death particles", typeof(ParticleSystem));
-
-        l.god = Add(s, "God", typeof(SpriteRenderer), typeof(GodDeath), typeof(Dance), typeof(AudioSource));
-        GodDeath death = l.god.GetComponent<GodDeath>();
-        death.deathParticlesRhino = death.deathParticlesBear = death.deathParticlesBull = particles;
-        death.audio = l.music;
-
-        CursorMovement cursor = Add(s, "Cursor", typeof(SpriteRenderer), typeof(CursorMovement)).GetComponent<CursorMovement>();
-        cursor.slider = Ui(s, "Slider", "Untagged", 0, -2);
-        cursor.zone = Ui(s, "Zone", "Untagged", 0, -2);
-        l.finish = Add(s, "Finish");
-        l.finish.SetActive(false);
-
-        BunnySpawner spawner = Add(s, "Spawner", typeof(BunnySpawner)).GetComponent<BunnySpawner>();
-        spawner.maxCount = creatures;
-        spawner.missing = true;
-        spawner.audio = l.music;
-        spawner.finnish = l.finish;
-        spawner.cursor = cursor;
-        spawner.dance = l.god.GetComponent<Dance>();
-        spawner.bunnyPrefab = Asset("Bunny", typeof(SpriteRenderer), typeof(BunnyJump));
-        spawner.bunnyPrefab.GetComponent<BunnyJump>().bloodParticles = particles;
-        spawner.offbeat = Asset("Offbeat marker", typeof(SpriteRenderer), typeof(OffBeatEffect));
-        spawner.FXParticles = Asset("Hit", typeof(ParticleSystem), typeof(CustomParticles));
-
-        spawner.percentage = Digits(s, "Percentage", "IngameUI").gameObject;
-        l.ingameUI = spawner.percentage;
-        l.pause = Ui(s, "Pause", "IngameUI", 3.8f, 2f, typeof(Pause), typeof(FadeOutUnmuted));
-        l.pausedUI = Ui(s, "Paused", "PausedUI", 0, 0);
-        l.goPercentage = Digits(s, "Game over percentage", "GameOverUI");
-        spawner.GOPercentage = death.GOPercentage = l.goPercentage.gameObject;
-        l.retry = Ui(s, "Retry", "GameOverUI", 0, -1.5f, typeof(RetryClick));
-        l.shuffle = Ui(s, "Shuffle", "GameOverUI", -2.5f, -1.5f, typeof(Shuffle));
-        l.menu = Ui(s, "Menu", "GameOverUI", 2.5f, -1.5f, typeof(GameToMenu));
-        l.menu.GetComponent<GameToMenu>().screen = l.screen;
-        l.bubble = death.bubble = Ui(s, "Bubble", "GameOverUI", -2.5f, -0.5f);
-
-        s.SetActive(true);
+        GameScreen l = GameScreen.Build(creatures);
         EngineHost.Frame();
         l.creatures = l.screen.GetComponentsInChildren<BunnyJump>();
         return l;
     }
 
     /// <summary>Runs frames until the next one plays the song at the given time or later.</summary>
-    static void RunTo(Level l, float time)
+    static void RunTo(GameScreen l, float time)
     {
         for (int i = 0; i < 3000 && l.music.isPlaying && l.music.time + 1 / 60f < time; i++) EngineHost.Frame();
     }
@@ -125,7 +29,7 @@ public class LevelTests : EngineTest
         EngineHost.Frame();
     }
 
-    static void RunUntilDeath(Level l)
+    static void RunUntilDeath(GameScreen l)
     {
         for (int i = 0; i < 3000 && l.god.GetComponent<GodDeath>().timeOfDeath == 0; i++) EngineHost.Frame();
     }
@@ -139,7 +43,7 @@ public class LevelTests : EngineTest
     public void OnBeatTapsKillTheCreaturesOffBeatTapsCountAndAClearedLevelSavesItsStars()
     {
         GlobalData.SelectGod(GlobalData.Gods.BEAR, false);
-        Level l = Build(2);
+        GameScreen l = Build(2);
         Assert.Equal("125_4", l.music.clip.name);
         BunnyJump first = l.creatures[0], second = l.creatures[1];
         Vector3 spawn = first.transform.position;
@@ -185,7 +89,7 @@ public class LevelTests : EngineTest
     {
         GlobalData.SelectGod(GlobalData.Gods.BULL, false);
         PlayerPrefs.SetInt("160stars", 2);
-        Level l = Build(1);
+        GameScreen l = Build(1);
         RunTo(l, 0.5f);
         for (int i = 0; i < 6; i++) { EngineHost.Tap(100, 100); EngineHost.Frame(); }
         RunTo(l, 2.25f);
@@ -200,7 +104,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void ATapPicksThePoseByItsDirectionAndASecondQuickTapADoublePose()
     {
-        Level l = Build(1);
+        GameScreen l = Build(1);
         Dance dance = l.god.GetComponent<Dance>();
         SpriteRenderer god = l.god.GetComponent<SpriteRenderer>();
         EngineHost.Tap(640, 720);
@@ -233,7 +137,7 @@ public class LevelTests : EngineTest
         GlobalData.SelectGod(GlobalData.Gods.BEAR, false);
         PlayerPrefs.SetInt("125progress", saved);
         GlobalData.tryCount = tries;
-        Level l = Build(12);
+        GameScreen l = Build(12);
         RunTo(l, 2.88f);
         TapOn(l.creatures[0].gameObject);
         RunUntilDeath(l);
@@ -261,7 +165,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void PauseStopsTheMusicAndASecondClickResumesWithTapsBlockedForTwoFrames()
     {
-        Level l = Build(1);
+        GameScreen l = Build(1);
         Dance dance = l.god.GetComponent<Dance>();
         SpriteRenderer god = l.god.GetComponent<SpriteRenderer>();
         EngineHost.Run(0.5f);
@@ -298,7 +202,7 @@ public class LevelTests : EngineTest
 
         Application.LoadLevel("GameScreen");
         EngineHost.Frame();
-        Level l = Build(12);
+        GameScreen l = Build(12);
         RunUntilDeath(l);
         EngineHost.Click(l.retry);
         EngineHost.Frame();
