@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Application (levels, URLs), Time, Screen, PlayerPrefs (in memory),
-// AsyncOperation, SystemInfo, LayerMask, WWW and Debug. A level load destroys what
+// AsyncOperation, SystemInfo, LayerMask and WWW. A level load destroys what
 // DontDestroyOnLoad does not keep and records the level's name; no scene is built.
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ namespace UnityEngine
         public static readonly List<string> levels = new List<string>();
         /// <summary>Every URL the scripts asked the phone to open, in order.</summary>
         public static readonly List<string> openedURLs = new List<string>();
-        public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
         private static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
         private static string pending;
 
@@ -36,7 +35,7 @@ namespace UnityEngine
 
         public static AsyncOperation LoadLevelAsync(string name)
         {
-            AsyncOperation op = new AsyncOperation { level = name, progress = 0.9f };
+            AsyncOperation op = new AsyncOperation { level = name };
             loading.Add(op);
             return op;
         }
@@ -44,7 +43,7 @@ namespace UnityEngine
         internal static void LoadPending()
         {
             foreach (AsyncOperation op in loading.ToArray())
-                if (op.allowSceneActivation && pending == null) { loading.Remove(op); pending = op.level; op.progress = 1f; op.isDone = true; }
+                if (op.allowSceneActivation && pending == null) { loading.Remove(op); pending = op.level; op.isDone = true; }
             if (pending == null) return;
             EngineHost.UnloadScene();
             loadedLevelName = pending;
@@ -57,7 +56,6 @@ namespace UnityEngine
     {
         internal string level;
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
         public bool allowSceneActivation = true;
     }
 
@@ -81,8 +79,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public static bool HasKey(string key) { return ints.ContainsKey(key); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return ints.TryGetValue(key, out int v) ? v : defaultValue; }
+        public static int GetInt(string key) { return ints.TryGetValue(key, out int v) ? v : 0; }
         public static void SetInt(string key, int value) { ints[key] = value; }
         public static void DeleteAll() { ints.Clear(); }
     }
@@ -101,10 +98,5 @@ namespace UnityEngine
     public static class WWW
     {
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) { Console.WriteLine(message); }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float length { get; internal set; }
         public int frequency { get; internal set; }
-        public int samples { get; internal set; }
         public bool LoadAudioData() { return true; }
     }
 
@@ -17,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<AudioSource> sources = new List<AudioSource>();
         public AudioClip clip;
         public bool mute;
-        public bool loop;
         public float volume = 1f;
         public bool isPlaying { get; private set; }
         private float position;
@@ -43,8 +41,8 @@ namespace UnityEngine
             if (!isPlaying || clip == null || !enabled || !gameObject.activeInHierarchy) return;
             position += step;
             if (position < clip.length) return;
-            if (loop) position %= clip.length;
-            else { isPlaying = false; position = 0; }
+            isPlaying = false;
+            position = 0;
         }
     }
 

@@ -19,7 +19,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -73,11 +72,8 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public static GameObject Find(string name) { return Live().FirstOrDefault(g => g.name == name); }
         public static GameObject[] FindGameObjectsWithTag(string t) { return Live().Where(g => g.tag == t).ToArray(); }
-        public static GameObject FindWithTag(string t) { return Live().FirstOrDefault(g => g.tag == t); }
     }
 
     public class Component : Object
@@ -95,7 +91,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
     }
 
     public class Behaviour : Component
@@ -112,6 +107,5 @@ namespace UnityEngine
                     EngineHost.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopAllCoroutines() { EngineHost.coroutines.RemoveAll(c => c.owner == this); }
     }
 
     public class YieldInstruction { }

@@ -26,11 +26,10 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object other ? this == other : o == null && IsNull(this); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static void Destroy(Object o) { Destroy(o, 0f); }
-        public static void Destroy(Object o, float delay)
+        /// <summary>Takes effect at the end of the frame.</summary>
+        public static void Destroy(Object o)
         {
-            if (IsNull(o)) return;
-            EngineHost.QueueDestroy(o, Time.time + delay);
+            if (!IsNull(o)) EngineHost.destroyQueue.Add(o);
         }
         public static void DestroyImmediate(Object o)
         {
@@ -50,13 +49,6 @@ namespace UnityEngine
             if (original is GameObject go) return Cloner.Clone(go);
             if (original is Component c) return Cloner.Clone(c.gameObject).GetComponent(c.GetType());
             return (Object)original.MemberwiseClone();
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Instantiate(original);
-            Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
         }
 
         public static Object FindObjectOfType(Type type)

@@ -10,7 +10,7 @@ namespace UnityEngine
         public int height { get; protected set; }
     }
 
-    public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture2D : Texture
     {
@@ -28,7 +28,6 @@ namespace UnityEngine
         public static RenderTexture active;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depth) { return new RenderTexture(width, height, depth); }
         public static void ReleaseTemporary(RenderTexture texture) { }
     }
 
@@ -54,12 +53,11 @@ namespace UnityEngine
     {
         public Shader shader;
         public Texture mainTexture;
-        public Color color = Color.white;
         internal readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
         public Material(Material source)
         {
-            shader = source.shader; mainTexture = source.mainTexture; color = source.color; name = source.name;
+            shader = source.shader; mainTexture = source.mainTexture; name = source.name;
             properties = new Dictionary<string, object>(source.properties);
         }
         public void SetFloat(string property, float value) { properties[property] = value; }

@@ -48,7 +48,7 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync(string path)
         {
-            return new ResourceRequest { asset = Load(path), isDone = true, progress = 1f };
+            return new ResourceRequest { asset = Load(path), isDone = true };
         }
 
         public static void UnloadAsset(Object asset) { }
@@ -67,7 +67,7 @@ namespace UnityEngine
             int at = 12;
             while (at + 8 <= b.Length && System.Text.Encoding.ASCII.GetString(b, at, 4) != "data") at += 8 + BitConverter.ToInt32(b, at + 4);
             int samples = BitConverter.ToInt32(b, at + 4) / (channels * bits / 8);
-            return new AudioClip { frequency = rate, samples = samples, length = (float)samples / rate };
+            return new AudioClip { frequency = rate, length = (float)samples / rate };
         }
     }
 
