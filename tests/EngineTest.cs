@@ -7,9 +7,9 @@ using UnityEngine;
 
 /// <summary>
 /// Every test starts from an empty engine and the scripts' statics at their first values; the
-/// engine's state is static, so the tests run one at a time.
+/// engine's state is static, so the tests run one at a time. Each ends with no script error.
 /// </summary>
-public abstract class EngineTest
+public abstract class EngineTest : IDisposable
 {
     // Invoking a type initializer again does nothing on .NET 10, so the statics' first values are
     // kept once and put back before every test (arrays as copies, as some are changed in place).
@@ -33,6 +33,9 @@ public abstract class EngineTest
         foreach (KeyValuePair<FieldInfo, object> v in firstValues)
             v.Key.SetValue(null, v.Value is Array a ? a.Clone() : v.Value);
     }
+
+    /// <summary>No script may have thrown: the engine would only have logged it.</summary>
+    public void Dispose() { Xunit.Assert.Empty(EngineHost.errors); }
 
     /// <summary>A live object with the given components, added in order.</summary>
     protected static GameObject Make(string name, params Type[] components)

@@ -87,6 +87,5 @@ public class FinishScreenTests : EngineTest
         EngineHost.Frame(0.05f);
         Assert.Equal("CreditsScreen", Application.loadedLevelName);
         Assert.True(GlobalData.toSelectScreen && GlobalData.startAtSelect);
-        Assert.Empty(EngineHost.errors);
     }
 }

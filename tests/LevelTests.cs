@@ -81,7 +81,6 @@ public class LevelTests : EngineTest
         Assert.Equal(100, PlayerPrefs.GetInt("125progress"));
         Assert.Equal(3, PlayerPrefs.GetInt("125stars"));
         Assert.Equal(3, GlobalData.stars);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -159,7 +158,6 @@ public class LevelTests : EngineTest
         Assert.False(GlobalData.inputDisabled);
         Assert.True(GlobalData.GOButtonsReady);
         Assert.False(l.finish.activeSelf);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -238,6 +236,5 @@ public class LevelTests : EngineTest
         Assert.Equal("CreditsScreen", Application.loadedLevelName);
         Assert.True(GlobalData.toSelectScreen);
         Assert.True(GlobalData.tutorialToMenu);
-        Assert.Empty(EngineHost.errors);
     }
 }

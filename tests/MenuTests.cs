@@ -110,7 +110,6 @@ public class MenuTests : EngineTest
         Assert.Equal(Vector3.zero, At("Menu"));
         Assert.True(Camera.main.GetComponent<BalanceCamera>().enabled);
         Assert.False(intro.enabled);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -149,7 +148,6 @@ public class MenuTests : EngineTest
         EngineHost.Frame();
         Assert.False(shown);
         Assert.False(GlobalData.inputDisabled);
-        Assert.Empty(EngineHost.errors);
     }
 
     /// <summary>A god on the select screen: clicked, it opens its bio; two Animate, idle and bio.</summary>
@@ -207,7 +205,6 @@ public class MenuTests : EngineTest
         Assert.Equal(Vector3.zero, At("Menu"));
         Assert.Equal(new Vector3(0, 15, 0), At("Song Select"));
         Assert.False(GlobalData.isSelectScreenActive);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -243,7 +240,6 @@ public class MenuTests : EngineTest
         Assert.Equal(Vector3.zero, At("Song Select"));
         Assert.True(GlobalData.isSelectScreenActive);
         Assert.False(GlobalData.toSelectScreen || GlobalData.startAtSelect);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -281,7 +277,6 @@ public class MenuTests : EngineTest
         Assert.Equal(playColor, menuRect.GetComponent<SpriteRenderer>().color);
         Assert.Equal(Color.white, toCredits.GetComponent<SpriteRenderer>().color);
         Assert.Equal(playColor, play.GetComponent<SpriteRenderer>().color);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -318,7 +313,6 @@ public class MenuTests : EngineTest
         EngineHost.Run(0.5f);
         Assert.Equal(Vector3.zero, screen.transform.position);
         Assert.Equal(1f, music.volume);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -348,6 +342,5 @@ public class MenuTests : EngineTest
         EngineHost.ApplicationPause(true);
         EngineHost.Run(1.2f);
         Assert.Equal(6, Application.openedURLs.Count);
-        Assert.Empty(EngineHost.errors);
     }
 }

@@ -70,7 +70,6 @@ public class ScreenEffectsTests : EngineTest
         Assert.Equal((CameraClearFlags.SolidColor, 0, Color.white), (c.clearFlags, c.cullingMask, c.backgroundColor));
         EngineHost.Frame();
         Assert.Equal(before, (c.clearFlags, c.cullingMask, c.backgroundColor));
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -122,7 +121,6 @@ public class ScreenEffectsTests : EngineTest
         Assert.False(balance.enabled);
         EngineHost.Run(0.45f);
         Assert.True(balance.enabled);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -166,7 +164,6 @@ public class ScreenEffectsTests : EngineTest
         EngineHost.Frames(10, 0.05f);
         Assert.Equal(1f, button.transform.localScale.x, 3);
         Assert.True(button.GetComponent<BeatScale>().enabled);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -208,7 +205,6 @@ public class ScreenEffectsTests : EngineTest
         Assert.False(kept.activeSelf);
         Assert.Equal(1.045f, grow.transform.localScale.x, 3);
         Assert.Equal(3f, away.transform.localScale.x, 2);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -248,6 +244,5 @@ public class ScreenEffectsTests : EngineTest
         }
         item.transform.ScreenPlacement(ScreenPosition.UpperRight, new Vector2(192, 108));
         Assert.Equal(new Vector3(0.5f + 0.8f * (w + 1), 0.25f + 0.8f * (h + 0.5f), 0), item.transform.position);
-        Assert.Empty(EngineHost.errors);
     }
 }

@@ -209,7 +209,6 @@ public class SongSelectTests : EngineTest
         EngineHost.Frame();
         Assert.True(warning.activeSelf);
         Assert.True(s.locked[2].GetComponent<AudioSource>().isPlaying);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -225,7 +224,6 @@ public class SongSelectTests : EngineTest
         Assert.True(s.locked[1].activeSelf && !s.unlocked[1].activeSelf);
         Assert.False(PlayerPrefs.HasKey("unlockedBear"));
         Assert.False(s.badge.activeSelf || s.cta.activeSelf || s.ctaBg.activeSelf);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -244,7 +242,6 @@ public class SongSelectTests : EngineTest
         EngineHost.Click(s.unlocked[2]);
         EngineHost.Frame();
         Assert.Equal(GlobalData.Gods.BULL, GlobalData.selectedGod);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -286,7 +283,6 @@ public class SongSelectTests : EngineTest
         EngineHost.Click(s.locked[2]);
         EngineHost.Frame();
         Assert.True(warning.activeSelf);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -329,7 +325,6 @@ public class SongSelectTests : EngineTest
         EngineHost.Click(s.unlocked[2]);
         EngineHost.Frame();
         Assert.Equal(GlobalData.Gods.BULL, GlobalData.selectedGod);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -362,7 +357,6 @@ public class SongSelectTests : EngineTest
         EngineHost.Frame(0.125f);
         Assert.Equal("InterScreen", Application.loadedLevelName);
         Assert.NotNull(GlobalData.song);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -467,6 +461,5 @@ public class SongSelectTests : EngineTest
         Assert.Equal(20f, shake.amplitude);
         Assert.Equal("GameScreen", Application.loadedLevelName);
         Assert.InRange(s.clock.time, clip.length - 0.15f, clip.length - 0.15f + 1 / 60f);
-        Assert.Empty(EngineHost.errors);
     }
 }

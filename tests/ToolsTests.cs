@@ -74,7 +74,6 @@ public class ToolsTests : EngineTest
         EngineHost.Tap(640, 360);
         EngineHost.Frame(0.02f);
         Assert.Equal(new Vector3(2, 0, 0), GameObject.Find("Marker(Clone)").transform.position);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -109,6 +108,5 @@ public class ToolsTests : EngineTest
                 Assert.Equal(inZone[i], cursor.GetComponent<SpriteRenderer>().color == Color.white);
             }
         }
-        Assert.Empty(EngineHost.errors);
     }
 }

@@ -150,7 +150,6 @@ public class TutorialTests : EngineTest
         Assert.Equal("CreditsScreen", Application.loadedLevelName);
         Assert.InRange(Time.time - ended, 2.4f, 2.6f);
         Assert.True(GlobalData.tutorialToMenu);
-        Assert.Empty(EngineHost.errors);
     }
 
     [Fact]
@@ -163,6 +162,5 @@ public class TutorialTests : EngineTest
         Play(order, () => Application.loadedLevelName != "");
         Assert.Equal("InterScreen", Application.loadedLevelName);
         Assert.False(GlobalData.tutorialFromSelect || GlobalData.tutorialToMenu);
-        Assert.Empty(EngineHost.errors);
     }
 }
