@@ -23,7 +23,7 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public override bool Equals(object o) { return o is Object other ? this == other : o == null && IsNull(this); }
+        public override bool Equals(object o) { return o == null ? IsNull(this) : ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
         /// <summary>Takes effect at the end of the frame.</summary>
