@@ -37,6 +37,16 @@ public abstract class EngineTest : IDisposable
     /// <summary>No script may have thrown: the engine would only have logged it.</summary>
     public void Dispose() { Xunit.Assert.Empty(EngineHost.errors); }
 
+    /// <summary>The camera tagged "MainCamera", 10 units in front of the scene, with the given scripts.</summary>
+    protected static GameObject MainCamera(params Type[] scripts)
+    {
+        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+        cam.transform.position = new Vector3(0, 0, -10);
+        cam.AddComponent<Camera>();
+        foreach (Type t in scripts) cam.AddComponent(t);
+        return cam;
+    }
+
     /// <summary>A live object with the given components, added in order.</summary>
     protected static GameObject Make(string name, params Type[] components)
     {

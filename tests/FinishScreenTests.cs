@@ -4,14 +4,6 @@ using Xunit;
 
 public class FinishScreenTests : EngineTest
 {
-    static GameObject Camera()
-    {
-        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.transform.position = new Vector3(0, 0, -10);
-        foreach (System.Type t in new[] { typeof(Camera), typeof(effects), typeof(Shake) }) cam.AddComponent(t);
-        return cam;
-    }
-
     static AudioSource Sound(GameObject go)
     {
         AudioSource a = go.AddComponent<AudioSource>();
@@ -24,7 +16,7 @@ public class FinishScreenTests : EngineTest
     [Fact]
     public void FinishShowsStarsAndGodThenPopsButtonsAndAnswersCornerTaps()
     {
-        GameObject cam = Camera();
+        GameObject cam = MainCamera(typeof(effects), typeof(Shake));
         GlobalData.stars = 3;
         GlobalData.selectedGod = GlobalData.Gods.BEAR;
         AndroidSocialGate.shares.Clear();

@@ -14,17 +14,6 @@ public class MenuTests : EngineTest
         return go;
     }
 
-    /// <summary>The main camera with its image effect, the menu drift and the shake.</summary>
-    static effects MainCamera()
-    {
-        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.AddComponent<Camera>();
-        effects effect = cam.AddComponent<effects>();
-        cam.AddComponent<BalanceCamera>();
-        cam.AddComponent<Shake>();
-        return effect;
-    }
-
     /// <summary>A screen of the menu with its particle ring as a child.</summary>
     static CustomMenuPaticles Panel(string name)
     {
@@ -38,7 +27,7 @@ public class MenuTests : EngineTest
 
     static void MenuScene()
     {
-        MainCamera();
+        MainCamera(typeof(effects), typeof(BalanceCamera), typeof(Shake));
         Panel("Menu");
         Panel("Song Select");
         Panel("Credits").transform.parent.position = new Vector3(10, -10, 0);
@@ -56,7 +45,7 @@ public class MenuTests : EngineTest
 
     static START Intro(out GameObject headphones, out GameObject title)
     {
-        MainCamera();
+        MainCamera(typeof(effects), typeof(BalanceCamera), typeof(Shake));
         CustomMenuPaticles parts = Panel("Menu");
         headphones = Make("Headphones", typeof(SpriteRenderer));
         title = Make("Title", typeof(SpriteRenderer));
@@ -303,7 +292,7 @@ public class MenuTests : EngineTest
         Assert.Equal(GlobalData.Gods.RHINO, GlobalData.selectedGod);
         Assert.Equal(0.6666f, GlobalData.beat);
 
-        MainCamera();
+        MainCamera(typeof(effects), typeof(BalanceCamera), typeof(Shake));
         GameObject screen = new GameObject("Screen");
         TransitionFromMenu arrival = Make("Arrival", typeof(TransitionFromMenu)).GetComponent<TransitionFromMenu>();
         arrival.screen = screen;

@@ -14,15 +14,6 @@ public class ScreenEffectsTests : EngineTest
         void OnRenderImage(RenderTexture source, RenderTexture destination) { seen = transform.rotation; }
     }
 
-    static GameObject Camera(params Type[] scripts)
-    {
-        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.transform.position = new Vector3(0, 0, -10);
-        cam.AddComponent<Camera>();
-        foreach (Type t in scripts) cam.AddComponent(t);
-        return cam;
-    }
-
     /// <summary>Adds a script with its fields set before Awake, as a scene holds it.</summary>
     static T Add<T>(GameObject go, Action<T> set) where T : Component
     {
@@ -38,7 +29,7 @@ public class ScreenEffectsTests : EngineTest
     [Fact]
     public void EffectsReachTheShaderAndTheCameraShakesBlanksAndTilts()
     {
-        GameObject cam = Camera(typeof(effects), typeof(shadeEffect), typeof(Shake), typeof(MissFrame), typeof(ParticleRotation), typeof(RenderProbe));
+        GameObject cam = MainCamera(typeof(effects), typeof(shadeEffect), typeof(Shake), typeof(MissFrame), typeof(ParticleRotation), typeof(RenderProbe));
         Camera c = cam.GetComponent<Camera>();
         effects fx = cam.GetComponent<effects>();
         fx.effectShader = Shader.Find("Effects");
@@ -75,7 +66,7 @@ public class ScreenEffectsTests : EngineTest
     [Fact]
     public void MenuCameraDriftsParticlesOrbitOnTheBeatAndSpentBurstsAreRemoved()
     {
-        GameObject cam = Camera(typeof(effects), typeof(Shake), typeof(BalanceCamera));
+        GameObject cam = MainCamera(typeof(effects), typeof(Shake), typeof(BalanceCamera));
         GameObject glow = EngineHost.Prefab("Glow");
         glow.AddComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         glow.AddComponent<FadeAway>();
@@ -210,7 +201,7 @@ public class ScreenEffectsTests : EngineTest
     [Fact]
     public void ObjectsArePlacedAtTheScreenEdgesAndScaledToTheirShareOfTheWidth()
     {
-        GameObject cam = Camera(typeof(AutoCamSize));
+        GameObject cam = MainCamera(typeof(AutoCamSize));
         Camera c = cam.GetComponent<Camera>();
         Assert.Equal(4.2666f, c.orthographicSize * c.aspect, 3);
         PositionToScreen[] placed = Enumerable.Range(0, 6).Select(i => Make("Placed" + i, typeof(PositionToScreen)).GetComponent<PositionToScreen>()).ToArray();

@@ -28,14 +28,6 @@ public class SongSelectTests : EngineTest
         return g;
     }
 
-    static GameObject MainCamera()
-    {
-        GameObject cam = Node("Main Camera", null, typeof(Camera), typeof(effects), typeof(Shake));
-        cam.tag = "MainCamera";
-        cam.SetActive(true);
-        return cam;
-    }
-
     static AudioSource Sound(GameObject g)
     {
         AudioSource a = g.GetComponent<AudioSource>();
@@ -47,7 +39,7 @@ public class SongSelectTests : EngineTest
     {
         Select s = new Select();
         s.numbers = SpriteManager.GetInstance().spritesArrays["bunny_kill"].Take(10).ToArray();
-        MainCamera();
+        MainCamera(typeof(effects), typeof(Shake));
         GameObject buttonAudio = Node("ButtonAudio", null, typeof(AudioSource));
         Sound(buttonAudio);
         GameObject menu = Node("Menu", null, typeof(AudioSource));
@@ -386,7 +378,7 @@ public class SongSelectTests : EngineTest
         Inter s = new Inter();
         s.numbers = SpriteManager.GetInstance().spritesArrays["bunny_kill"].Take(10).ToArray();
         Sprite blank = SpriteManager.GetInstance().sprites["badge"];
-        MainCamera();
+        MainCamera(typeof(effects), typeof(Shake));
         GameObject bar = Node("Beat Bar", null);
         GameObject slider = Node("Slider", bar, typeof(SpriteRenderer));
         slider.GetComponent<SpriteRenderer>().sprite = blank;
