@@ -150,6 +150,7 @@ public class BunnySpawner : MonoBehaviour {
         
         //1. spawn bunnies at positions
         god = GameObject.Find("God").GetComponent<GodDeath>();
+        pause = GameObject.Find("Pause").GetComponent<Pause>();
         
         uint skipBunnyRange = 3;
         float beatCoeff = 1.4f;
@@ -366,6 +367,10 @@ public class BunnySpawner : MonoBehaviour {
     }
 	
 	private void Update(){
+        if (pause.paused)
+        {
+            return;
+        }
         float timeOfDeath = god.timeOfDeath;
         // After the god dies the playhead no longer drives time; time runs on frame time so the
         // end effects keep going.
@@ -417,7 +422,9 @@ public class BunnySpawner : MonoBehaviour {
         
         int realTouches = 0;
         
-        if (Input.touchCount > 0 && timeOfDeath == 0)
+        // Taps are ignored during the block right after unpausing, so the resume tap does not
+        // count.
+        if (Input.touchCount > 0 && timeOfDeath == 0 && !pause.unpauseInputBlock)
         {
             // Checked once for the frame; after an error taps stay off-beat until
             // nextPermittedBeat.

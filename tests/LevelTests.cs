@@ -166,19 +166,26 @@ public class LevelTests : EngineTest
         GameScreen l = Build(1);
         Dance dance = l.god.GetComponent<Dance>();
         SpriteRenderer god = l.god.GetComponent<SpriteRenderer>();
+        // Both clicks land off the beat (0.5 s of 0.6666), yet neither counts as an error.
         EngineHost.Run(0.5f);
         EngineHost.Click(l.pause);
         EngineHost.Frame();
         float at = l.music.time;
+        Vector3 held = l.creatures[0].transform.position;
         Assert.False(l.music.isPlaying);
         Assert.True(l.pausedUI.activeSelf);
-        EngineHost.Run(1f);
+        Assert.Empty(Markers());
+        // Longer than the creature's 5 s way to the god.
+        EngineHost.Run(5f);
         Assert.Equal(at, l.music.time);
+        Assert.Equal(held, l.creatures[0].transform.position);
+        Assert.Equal(0f, l.god.GetComponent<GodDeath>().timeOfDeath);
         Assert.Equal(1f, l.pausedUI.GetComponent<SpriteRenderer>().color.a);
 
         EngineHost.Click(l.pause);
         EngineHost.Frame();
         Assert.True(l.music.isPlaying);
+        Assert.Empty(Markers());
         Assert.Equal(at, l.music.time);
         Assert.Contains(god.sprite, dance.animations);
         EngineHost.Tap(640, 0);
