@@ -18,6 +18,8 @@ public class BeatScale : MonoBehaviour {
 		}
 		time = 0;
 		cScale = GetComponent<Transform>().localScale;
+		// The size without the flip: Update takes the sign of x from the current scale.
+		cScale.x = Mathf.Abs(cScale.x);
 		if (beat == 0) {
 			beat = GlobalData.beat;
 		}

@@ -239,9 +239,13 @@ public class BioControl : MonoBehaviour {
     /// <summary>
     /// Opens the biography for one champion. The chosen champion goes to the "NOT" layer with
     /// sorting order 11 above the panel, while the others drop to Default and order 0. Their
-    /// colliders are disabled so they cannot be picked while the panel is open.
+    /// colliders are disabled so they cannot be picked while the panel is open. While a closing
+    /// fade still runs the call is ignored, as the rest positions are not back yet.
     /// </summary>
     public void SetBio(GlobalData.Gods god) {
+        if (!active && bioTime > 0) {
+            return;
+        }
         if (!GlobalData.isMuted) {
             bioEffect.Play();
         }
@@ -251,7 +255,6 @@ public class BioControl : MonoBehaviour {
 		backPosition = backButton.transform.localPosition;
         GlobalData.SelectGod(god, false);
         active = true;
-        // Resetting bioTime restarts the fade-in from zero, even if a fade-out was still running.
         bioTime = 0;
         SetLayerRecursively(backButton, LayerMask.NameToLayer("NOT"));
         switch (god) {

@@ -55,8 +55,9 @@ public class BunnyJump : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(transform.gameObject);
-        // Awake runs before Startingu assigns deathPart, so at this point the field is still null.
-        DontDestroyOnLoad(deathPart);
+        // Awake runs before Startingu assigns deathPart, which then keeps it itself.
+        if (deathPart)
+            DontDestroyOnLoad(deathPart);
     }
 
     Vector2 PositionFromAngle(float angle, float radius)
@@ -298,10 +299,9 @@ public class BunnyJump : MonoBehaviour
             if (timeInBunnyKillAnimation > 0 && timeInBunnyKillAnimation <= BUNNY_KILL_ANIMATION_DURATION)
             {
                 float animationPart = BUNNY_KILL_ANIMATION_DURATION / killFrames.Length;
-                // The frame count is assumed to cover the whole 0.6 s window. The check only
-                // ensures the value stays at or below 0.6, so at exactly 0.6 the index equals the
-                // array length.
-                int killIndex = (int)Mathf.FloorToInt(timeInBunnyKillAnimation / animationPart);
+                // The frame count covers the whole 0.6 s window; at its very end the last frame
+                // stays.
+                int killIndex = (int)Mathf.Min(Mathf.FloorToInt(timeInBunnyKillAnimation / animationPart), killFrames.Length - 1);
                               
                 // Set the animation frame
                 cR.sprite = killFrames[killIndex];

@@ -214,7 +214,7 @@ public class BunnySpawner : MonoBehaviour {
             float bunnyStartTime = 0;
             // A skip never follows a skip and never touches the first three creatures;
             // bunnyStartTime is always 0 here, so that last test always passes.
-            if (missing && Random.Range(0, skipBunnyRange) == 0 && skipBunny == false && b > 2 && bunnyStartTime < 50)
+            if (missing && Random.Range(0, (int)skipBunnyRange) == 0 && skipBunny == false && b > 2 && bunnyStartTime < 50)
             {
                 skipBunny = true;
             }

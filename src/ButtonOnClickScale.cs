@@ -38,9 +38,8 @@ public class ButtonOnClickScale : MonoBehaviour {
 	{
 		if(!GlobalData.inputDisabled)
 			t = 0;
-		// The beat pulse stops even when input is off, and then only a later press turns it back
-		// on.
-		if(bScale)
+		// The beat pulse stops only for a pop, which turns it back on when it ends.
+		if(bScale && !GlobalData.inputDisabled)
 			bScale.enabled = false;
 	}
 }

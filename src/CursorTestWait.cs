@@ -24,10 +24,10 @@ public class CursorTestWait : MonoBehaviour {
     // Update is called once per frame
     void Update() {
         float testTime = timeSource.timeSamples * freq;
-        // Busy-waits on the main thread until the audio position changes, blocking the frame until
-        // the next buffer update.
-        while (testTime == time){
-            testTime = timeSource.timeSamples * freq;
+        // Waits for the audio position to change: a frame that reads the same position leaves the
+        // cursor where it is.
+        if (testTime == time){
+            return;
         }
         time = testTime;
         float curTime = time % beat;

@@ -33,6 +33,8 @@ public class Dance : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		cScale = gameObject.GetComponent<Transform>().localScale;
+		// The size without the flip: the pulse takes the sign of x from the current scale.
+		cScale.x = Mathf.Abs(cScale.x);
 		cT = gameObject.transform;
 
 		// The AudioSource on "Audio Manager" is used when none is assigned.
@@ -419,7 +421,7 @@ public class Dance : MonoBehaviour {
 		if ((!pause) || !pause.paused){
 		// Time went backwards, for example after a restart, so the idle dance resumes at once.
 		if (time < timeOfMove) {
-			timeOfMove = 0;
+			timeOfMove = -beat;
 		}
 		float diff = time - timeOfMove;
 		if (diff > beat){

@@ -26,6 +26,6 @@ public class FPSDisplay : MonoBehaviour
 		string scale = GlobalData.screenScale.ToString();
 		string delay = GlobalData.inputDelay.ToString();
 		string text = "fps: " + fps;
-		GUI.Label(rect, text);
+		GUI.Label(rect, text, style);
 	}
 }

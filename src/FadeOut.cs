@@ -88,6 +88,8 @@ public class FadeOut : MonoBehaviour
                     }
                     else
                     {
+                        // Idle again, so the object stays until its next Fade once enabled again.
+                        time = -1;
                         gameObject.SetActive(false);
                     }
                 }

@@ -98,9 +98,9 @@ public class FinishStars : MonoBehaviour
 
             bool bTe = true;
 
-            // With no touch, bTe stays true, so only a touch outside both corners leaves. This
-            // runs every frame, so a held touch repeats its action each frame.
-            if (Input.touchCount > 0)
+            // With no touch, bTe stays true, so only a touch outside both corners leaves. Only a
+            // touch that has just begun counts, so a held touch acts once.
+            if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
             {
                 Vector3 throwDirection = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
                 if (throwDirection.x < pos.x && throwDirection.y > pos.y)

@@ -20,17 +20,17 @@ public class GoToURLOnClick : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Focus returning clears the flag, so only a pause still outstanding after one second counts
-	/// as leaving the app.
+	/// Losing focus or pausing counts as leaving the app; coming back does not clear it, so the
+	/// check after one second still sees that the app was left.
 	/// </summary>
 	void OnApplicationFocus(bool isPaused)
 	{
-		isAppLeft = false;
+		isAppLeft = isAppLeft || !isPaused;
 	}
 
 	void OnApplicationPause(bool inIsPause)
 	{
-		isAppLeft = true;
+		isAppLeft = isAppLeft || inIsPause;
 	}
 
 	IEnumerator OpenFacebook()

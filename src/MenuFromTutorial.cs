@@ -115,12 +115,9 @@ public class MenuFromTutorial : MonoBehaviour
                 effect.center2.x = -100;
                 effect.center2.y = -100;
             }
-            if (!mainSound.mute)
-            {
-                // Volume is zero until t passes 0.5, then rises to 1 at t=1; values below zero are
-                // set when t < 0.5.
-                mainSound.volume = (t - 0.5f) / (0.5f);
-            }
+            // Volume is zero until t passes 0.5, then rises to 1 at t=1; values below zero are set
+            // when t < 0.5. It ramps while muted too, so unmuting later plays at full volume.
+            mainSound.volume = (t - 0.5f) / (0.5f);
             
 			for(int i = 0; i < menuParticles.Length; i++){
 				menuParticles[i].globalOffset = menuTransform.position;

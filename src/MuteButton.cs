@@ -35,6 +35,9 @@ public class MuteButton : MonoBehaviour {
         cRenderer = GetComponent<SpriteRenderer>();
         sound = SpriteManager.GetInstance().spritesArrays["sound"];
         mutedSprite = SpriteManager.GetInstance().sprites["mute"];
+        // Update shows the sound frames only when not muted, so a saved mute shows its icon here.
+        if (isMuted)
+            cRenderer.sprite = mutedSprite;
     }
 
     // Update is called once per frame

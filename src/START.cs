@@ -10,7 +10,7 @@ public class START : MonoBehaviour
   // Use this for initialization
   void Start()
   {
-    Application.targetFrameRate = 30;
+    Application.targetFrameRate = 60;
     effect = Camera.main.GetComponent<effects>();
     title.SetActive(false);
     FPSMeasureInit(30);

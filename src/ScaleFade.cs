@@ -22,7 +22,7 @@ public class ScaleFade : MonoBehaviour
     float t = time;
     // Uses the same easing as Scale, with alpha falling straight from 1 to 0 over one second.
     float scaleAmount = 1.5f * Mathf.Pow(2, -6f * t) + 1f;
-    cT.localScale = new Vector3(scaleAmount * scale.x, scaleAmount * scale.y, scaleAmount);
+    cT.localScale = new Vector3(scaleAmount * scale.x, scaleAmount * scale.y, scaleAmount * scale.z);
 
     for (int i = 0; i < rends.Length; ++i)
     {

@@ -25,16 +25,16 @@ public class Share : MonoBehaviour
 
 
   /// <summary>
-  /// Regaining focus clears the flag, and a pause sets it to show the app was left.
+  /// Losing focus or pausing sets the flag to show the app was left; coming back leaves it set.
   /// </summary>
   void OnApplicationFocus(bool isPaused)
   {
-      isAppLeft = false;
+      isAppLeft = isAppLeft || !isPaused;
   }
     
   void OnApplicationPause( bool inIsPause )
   {
-      isAppLeft = true;
+      isAppLeft = isAppLeft || inIsPause;
   }
   /// <summary>
   /// Tries the native app link first. If the app was not left within a second, it opens the web
@@ -60,7 +60,7 @@ public class Share : MonoBehaviour
   /// </summary>
   IEnumerator OpenTwitter()
   {
-    Application.OpenURL("twitter:///post?message="+WWW.EscapeURL("lol")+"&amp;lang="+WWW.EscapeURL(TWEET_LANGUAGE));
+    Application.OpenURL("twitter:///post?message="+WWW.EscapeURL("lol")+"&lang="+WWW.EscapeURL(TWEET_LANGUAGE));
     yield return new WaitForSeconds(1f);
 
     if(isAppLeft)
@@ -69,7 +69,7 @@ public class Share : MonoBehaviour
     }
     else
     {
-        Application.OpenURL(TWITTER_ADDRESS + "?text=" + WWW.EscapeURL("llol") + "&amp;lang=" + WWW.EscapeURL(TWEET_LANGUAGE));
+        Application.OpenURL(TWITTER_ADDRESS + "?text=" + WWW.EscapeURL("llol") + "&lang=" + WWW.EscapeURL(TWEET_LANGUAGE));
     }
   }
 

@@ -213,8 +213,10 @@ public class SpriteManager : MonoBehaviour {
 				manager = new GameObject("SpriteManager").AddComponent<SpriteManager>();
 			}
 			
-			// We want this object to persist across level changes
-			DontDestroyOnLoad(manager);
+			// We want this object to persist across level changes; that is only allowed in play
+			// mode, and SpriteLoad also asks for the manager in the editor.
+			if (Application.isPlaying)
+				DontDestroyOnLoad(manager);
 		}
 		return manager;
 	}

@@ -195,17 +195,15 @@ public class TutorialOrder : MonoBehaviour {
                     thirdUI.SetActive(true);
                     pause.Pause();
                 }
-                if (!GlobalData.isMuted)
-                {
-                    source.UnPause();
-                }
+                // The song was paused whether or not it is muted, so it is unpaused the same way.
+                source.UnPause();
                 // The song resumes at a position rewound by the same amount as time.
                 source.time = rewindTime;
             }
         }
-        // Starts the rewind once time is more than one beat past the death point. The song pauses
-        // and its position is kept in rewindTime.
-        if (godDeath.timeOfDeath > 0 && (time - godDeath.timeOfDeath - endOffset) > 0.6666f)
+        // Starts the rewind once time is more than one beat past the death point, unless one is
+        // already running. The song pauses and its position is kept in rewindTime.
+        if (!rewind && godDeath.timeOfDeath > 0 && (time - godDeath.timeOfDeath - endOffset) > 0.6666f)
         {
             float songTime = time - godDeath.timeOfDeath - endOffset - 0.6666f;
             

@@ -50,13 +50,14 @@ public class shadeEffect : MonoBehaviour {
 		// The active target is restored afterwards so later rendering is unaffected.
 		RenderTexture temp = RenderTexture.active;
 		RenderTexture.active = destination;
-		Texture2D shim = new Texture2D (destination.width, destination.height);
+		// Sized from the source: the destination is null when the camera draws to the screen.
+		Texture2D shim = new Texture2D (source.width, source.height);
 		// Runs every frame, reading the shaded frame back and overwriting shade.png in the working
 		// directory.
 		shim.ReadPixels (new Rect (0, 0, shim.width, shim.height), 0, 0);
 		byte[] bytes = shim.EncodeToPNG ();
 		System.IO.File.WriteAllBytes ("shade.png", bytes);
-		Destroy (shim);
+		DestroyImmediate (shim);
 		RenderTexture.active = temp;
 	}
 }

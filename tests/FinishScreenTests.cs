@@ -66,6 +66,9 @@ public class FinishScreenTests : EngineTest
 
         EngineHost.Tap(40, 680);
         EngineHost.Frame(0.05f);
+        // The finger stays on the corner for a frame: the page opens once.
+        EngineHost.Tap(40, 680, TouchPhase.Stationary);
+        EngineHost.Frame(0.05f);
         Assert.Equal(new[] { "http://windowsphone.com/s?appid=YOUR_APP_ID" }, Application.openedURLs);
         EngineHost.Tap(1240, 680);
         EngineHost.Frame(0.05f);

@@ -137,6 +137,8 @@ public class LevelTests : EngineTest
         PlayerPrefs.SetInt("125progress", saved);
         GlobalData.tryCount = tries;
         GameScreen l = Build(12);
+        // This level leaves out some creatures, never among the first three.
+        Assert.InRange(l.creatures.Length, 7, 11);
         RunTo(l, 2.88f);
         TapOn(l.creatures[0].gameObject);
         RunUntilDeath(l);

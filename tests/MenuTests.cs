@@ -68,6 +68,7 @@ public class MenuTests : EngineTest
         SpriteRenderer titleR = title.GetComponent<SpriteRenderer>();
 
         EngineHost.Run(3.9f);
+        Assert.Equal(60, Application.targetFrameRate);
         Assert.True(headphones.activeSelf);
         Assert.False(title.activeSelf);
         Assert.False(balance.enabled);
@@ -220,11 +221,14 @@ public class MenuTests : EngineTest
         MenuScene();
         music = Music();
         Make("Menu play", typeof(MenuToSelect));
+        music.mute = true;
         arrival = Asleep("Arrival", typeof(MenuFromTutorial));
         arrival.GetComponent<MenuFromTutorial>().mainSound = music;
         arrival.SetActive(true);
         Assert.Equal(0f, music.volume);
         EngineHost.Frame();
+        // Muted, the volume still reaches 1 for when the player unmutes.
+        Assert.Equal(1f, music.volume);
         Assert.Equal(new Vector3(0, -15, 0), At("Menu"));
         Assert.Equal(Vector3.zero, At("Song Select"));
         Assert.True(GlobalData.isSelectScreenActive);
@@ -328,7 +332,11 @@ public class MenuTests : EngineTest
         EngineHost.Click(studio);
         EngineHost.Click(share);
         EngineHost.Frame();
+        // The engine's calls as the phone leaves for the app and comes back within the second.
+        EngineHost.ApplicationFocus(false);
         EngineHost.ApplicationPause(true);
+        EngineHost.ApplicationPause(false);
+        EngineHost.ApplicationFocus(true);
         EngineHost.Run(1.2f);
         Assert.Equal(6, Application.openedURLs.Count);
     }

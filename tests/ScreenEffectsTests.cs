@@ -29,7 +29,8 @@ public class ScreenEffectsTests : EngineTest
     [Fact]
     public void EffectsReachTheShaderAndTheCameraShakesBlanksAndTilts()
     {
-        GameObject cam = MainCamera(typeof(effects), typeof(shadeEffect), typeof(Shake), typeof(MissFrame), typeof(ParticleRotation), typeof(RenderProbe));
+        // The shade effect comes last, so it draws to the screen.
+        GameObject cam = MainCamera(typeof(effects), typeof(Shake), typeof(MissFrame), typeof(ParticleRotation), typeof(RenderProbe), typeof(shadeEffect));
         Camera c = cam.GetComponent<Camera>();
         effects fx = cam.GetComponent<effects>();
         fx.effectShader = Shader.Find("Effects");
@@ -130,12 +131,16 @@ public class ScreenEffectsTests : EngineTest
         text.GetComponent<TextAlphaSin>().beat = 0.6666f;
         GameObject button = Make("Button", typeof(BeatScale), typeof(ButtonOnClickScale));
         button.GetComponent<BeatScale>().timer = music;
+        GameObject flipped = Make("Flipped", typeof(BeatScale));
+        flipped.transform.localScale = new Vector3(-1, 1, 1);
+        flipped.GetComponent<BeatScale>().timer = music;
 
         music.Play();
         music.time = 1.3005f;
         float[][] seen = new[] { 1, 6, 7 }.Select(n =>
         {
             EngineHost.Frames(n, 0.05f);
+            Assert.Equal(-1f, flipped.transform.localScale.x);
             return new[] { pulse.transform.localScale.x, Alpha(text), free.transform.localScale.x };
         }).ToArray();
         // Music at 1.35, 1.65 and 2.0 s: just after beat 2, mid-beat, on beat 3.

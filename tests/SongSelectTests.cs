@@ -266,6 +266,8 @@ public class SongSelectTests : EngineTest
 
         EngineHost.Click(s.back);
         EngineHost.Frame(0.15f);
+        // A tap on another god while the bio still closes opens nothing.
+        EngineHost.Click(s.unlocked[0]);
         EngineHost.Frame(0.15f);
         Assert.Equal(0f, shade.color.a);
         Assert.Equal(1f, s.figures[1].transform.localScale.x);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -81,7 +82,7 @@ public class ToolsTests : EngineTest
     {
         AudioSource music = Music("90_1");
         GameObject slider = Bar("Slider", 4), zone = Bar("Zone", 1);
-        Type[] variants = { typeof(CursorMaster), typeof(CursorTest), typeof(CursorTestMusic) };
+        Type[] variants = { typeof(CursorMaster), typeof(CursorTest), typeof(CursorTestMusic), typeof(CursorTestWait) };
         GameObject[] cursors = variants.Select(t =>
         {
             GameObject g = Make(t.Name, typeof(SpriteRenderer), t);
@@ -93,6 +94,8 @@ public class ToolsTests : EngineTest
             return g;
         }).ToArray();
 
+        // Before the music starts its clock stands still: no variant may wait for it to move.
+        Assert.True(Task.Run(() => EngineHost.Frame()).Wait(5000), "a cursor waited on the still music clock");
         music.Play();
         // Music at 0.3, 0.5, 0.55 and 0.65 s of a 0.5 s beat: the cursor sits at the slider's centre
         // on the beat and is white inside the zone (1 unit), dark outside.

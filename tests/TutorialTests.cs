@@ -156,11 +156,32 @@ public class TutorialTests : EngineTest
     public void StartedFromTheSelectScreenTheTutorialDoesNotSlideInAndLeavesForInterScreen()
     {
         GlobalData.tutorialFromSelect = true;
+        GlobalData.isMuted = true;
         TutorialOrder order = TutorialScene();
         EngineHost.Frame();
         Assert.Equal(Vector3.zero, GameObject.Find("Screen").transform.position);
+        // Muted, the song still goes on after the rewind, so the beat keeps its place.
+        Play(order, () => order.thirdUI.activeSelf);
+        Assert.True(order.source.isPlaying);
         Play(order, () => Application.loadedLevelName != "");
         Assert.Equal("InterScreen", Application.loadedLevelName);
         Assert.False(GlobalData.tutorialFromSelect || GlobalData.tutorialToMenu);
+    }
+
+    [Fact]
+    public void AKeptHintThatHasFadedStaysShownWhenEnabledAgain()
+    {
+        GameObject hint = Make("Hint", typeof(SpriteRenderer), typeof(FadeOut));
+        FadeOut fade = hint.GetComponent<FadeOut>();
+        fade.timeToFade = 0.3f;
+        fade.destroy = false;
+        EngineHost.Frame();
+        fade.Fade();
+        EngineHost.Run(0.4f);
+        Assert.False(hint.activeSelf);
+        hint.SetActive(true);
+        EngineHost.Run(0.4f);
+        Assert.True(hint.activeSelf);
+        Assert.Equal(1f, hint.GetComponent<SpriteRenderer>().color.a);
     }
 }

@@ -9,6 +9,8 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate = -1;
+        /// <summary>The stand-in has no editor: the scripts always run in play mode.</summary>
+        public static bool isPlaying { get { return true; } }
         public static string loadedLevelName { get; private set; } = "";
         public static int loadedLevel { get; private set; }
         /// <summary>The host's build list of level names; loadedLevel is an index in it.</summary>

@@ -53,11 +53,11 @@ namespace UnityEngine
 
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && touches.Count > 0; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && touches.Exists(t => t.phase == TouchPhase.Began); }
 
-        internal static void Queue(Vector2 position)
+        internal static void Queue(Vector2 position, TouchPhase phase = TouchPhase.Began)
         {
-            queued.Add(new Touch { fingerId = queued.Count, position = position, phase = TouchPhase.Began });
+            queued.Add(new Touch { fingerId = queued.Count, position = position, phase = phase });
         }
         internal static void BeginFrame()
         {

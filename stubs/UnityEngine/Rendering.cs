@@ -129,6 +129,6 @@ namespace UnityEngine
     {
         /// <summary>The labels drawn this frame, text by text.</summary>
         public static readonly List<string> labels = new List<string>();
-        public static void Label(Rect position, string text) { labels.Add(text); }
+        public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
     }
 }
