@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -95,7 +95,9 @@ public class ToolsTests : EngineTest
         }).ToArray();
 
         // Before the music starts its clock stands still: no variant may wait for it to move.
-        Assert.True(Task.Run(() => EngineHost.Frame()).Wait(5000), "a cursor waited on the still music clock");
+        Thread frame = new Thread(() => EngineHost.Frame()) { IsBackground = true };
+        frame.Start();
+        Assert.True(frame.Join(5000), "a cursor waited on the still music clock");
         music.Play();
         // Music at 0.3, 0.5, 0.55 and 0.65 s of a 0.5 s beat: the cursor sits at the slider's centre
         // on the beat and is white inside the zone (1 unit), dark outside.
