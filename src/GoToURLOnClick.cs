@@ -21,7 +21,7 @@ public class GoToURLOnClick : MonoBehaviour {
 
 	/// <summary>
 	/// Losing focus or pausing counts as leaving the app; coming back does not clear it, so the
-	/// check after one second still sees that the app was left.
+	/// check after one second still sees that the app was left. Each press starts it clear.
 	/// </summary>
 	void OnApplicationFocus(bool isPaused)
 	{
@@ -66,6 +66,7 @@ public class GoToURLOnClick : MonoBehaviour {
 
 	void OnMouseDown()
 	{
+		isAppLeft = false;
 		if (toFacebook)
 		{
 			StartCoroutine("OpenFacebook");

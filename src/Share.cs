@@ -26,6 +26,7 @@ public class Share : MonoBehaviour
 
   /// <summary>
   /// Losing focus or pausing sets the flag to show the app was left; coming back leaves it set.
+  /// Each press starts it clear.
   /// </summary>
   void OnApplicationFocus(bool isPaused)
   {
@@ -84,6 +85,7 @@ public class Share : MonoBehaviour
 
     void OnMouseDown()
     {
+      isAppLeft = false;
       if (toFacebook)
       {
        // The flag is cleared by the next post-render.

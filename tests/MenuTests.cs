@@ -329,15 +329,30 @@ public class MenuTests : EngineTest
         Assert.StartsWith("http://www.facebook.com/", Application.openedURLs[2]);
         Assert.StartsWith("http://twitter.com/intent/tweet?text=", Application.openedURLs[3]);
 
+        // The engine's calls as the phone leaves for the app and comes back within the second.
+        void LeaveAndComeBack()
+        {
+            EngineHost.ApplicationFocus(false);
+            EngineHost.ApplicationPause(true);
+            EngineHost.ApplicationPause(false);
+            EngineHost.ApplicationFocus(true);
+        }
         EngineHost.Click(studio);
         EngineHost.Click(share);
         EngineHost.Frame();
-        // The engine's calls as the phone leaves for the app and comes back within the second.
-        EngineHost.ApplicationFocus(false);
-        EngineHost.ApplicationPause(true);
-        EngineHost.ApplicationPause(false);
-        EngineHost.ApplicationFocus(true);
+        LeaveAndComeBack();
         EngineHost.Run(1.2f);
         Assert.Equal(6, Application.openedURLs.Count);
+
+        // A leave during the other button's press does not count for the next press of this one.
+        EngineHost.Click(studio);
+        EngineHost.Frame();
+        LeaveAndComeBack();
+        EngineHost.Run(1.2f);
+        Assert.Equal(7, Application.openedURLs.Count);
+        EngineHost.Click(share);
+        EngineHost.Run(1.5f);
+        Assert.Equal(9, Application.openedURLs.Count);
+        Assert.StartsWith("http://twitter.com/intent/tweet?text=", Application.openedURLs[8]);
     }
 }
