@@ -24,11 +24,11 @@ public static class AngleGenerator
     public static float GetAngle()
     {
         float gamma = 0;
-        bool breakLoop = true;
-        uint casc = 0;
-        while (breakLoop)
+        bool retry = true;
+        uint attempts = 0;
+        while (retry)
         {
-            breakLoop = false;
+            retry = false;
             // Gamma lies in [45°, 405°) and is never wrapped. Both slots start at 0, so early
             // picks within 45° of 0 are rejected too.
             gamma = Random.Range(0f,1f) * Mathf.PI * 2 + TOP_THRESHOLD_RAD;
@@ -36,11 +36,11 @@ public static class AngleGenerator
             {
                 if(AngularDistance(gamma, usedAngles[i]) < SPAWN_ANGLE_MINIMAL_DISTANCE)
                 {
-                    breakLoop = true;
+                    retry = true;
                     break; //outer for
                 }
             }
-            casc++;
+            attempts++;
         }
         usedAngles[pointer] = gamma;
         // Alternates between slots 0 and 1, so the oldest of the two angles is overwritten.

@@ -382,8 +382,8 @@ public class BioControl : MonoBehaviour {
 	void Update () {
         // Offsets applied at full progress. The "Slight" icons move 0.1 left and 0.05 up, and the
         // "Mini" icons only 0.1 left.
-        Vector3 iconScale = new Vector3(-0.1f, 0.05f, 0);
-        Vector3 iconScale2 = new Vector3(-0.1f, 0.0f, 0);
+        Vector3 iconOffset = new Vector3(-0.1f, 0.05f, 0);
+        Vector3 iconOffset2 = new Vector3(-0.1f, 0.0f, 0);
         // Fade-in branch. bioTime is clamped to the duration so that f reaches exactly 1 and the
         // branch stops.
         if (active && bioTime < BIO_FADE_DURATION) {
@@ -427,12 +427,12 @@ public class BioControl : MonoBehaviour {
             for (int i = 0; i < activeScalers.Length; i++) {
                 float scale2 = 0.4f * f;
                 activeBeats[i].baseScale = (1 + scale2);
-                activeScalers[i].transform.localPosition = activePositions[i] + f * iconScale;
+                activeScalers[i].transform.localPosition = activePositions[i] + f * iconOffset;
             }
             for (int i = 0; i < activeScalers2.Length; i++) {
                 float scale2 = 0.2f * f;
                 activeBeats2[i].baseScale = 1 + scale2;
-                activeScalers2[i].transform.localPosition = activePositions2[i] + f * iconScale2;
+                activeScalers2[i].transform.localPosition = activePositions2[i] + f * iconOffset2;
             }
             bioText.transform.localScale = new Vector3(0.01f + f, 0.01f + f, 1);
             // The text grows out of the figure's original position toward the local origin. Its
@@ -472,12 +472,12 @@ public class BioControl : MonoBehaviour {
             for (int i = 0; i < activeScalers.Length; i++) {
                 float scale2 = 0.4f * f;
                 activeBeats[i].baseScale = 1 + scale2;
-                activeScalers[i].transform.localPosition = activePositions[i] + f * iconScale;
+                activeScalers[i].transform.localPosition = activePositions[i] + f * iconOffset;
             }
             for (int i = 0; i < activeScalers2.Length; i++) {
                 float scale2 = 0.2f * f;
                 activeBeats2[i].baseScale = 1 + scale2;
-                activeScalers2[i].transform.localPosition = activePositions2[i] + f * iconScale2;
+                activeScalers2[i].transform.localPosition = activePositions2[i] + f * iconOffset2;
             }
             bioText.transform.localScale = new Vector3(0.01f + f, 0.01f + f, 1);
             bioText.transform.localPosition = (1 - f) * originalPosition + f * new Vector3(0, 0, 0);

@@ -87,7 +87,7 @@ public class BunnyJump : MonoBehaviour
         transform.parent = parentTransform;
         endTime = startTime + expectedBunnyLifetime;
 
-        float distanceMultipler = 1.4f;
+        float distanceMultiplier = 1.4f;
 
         float finalAngle = angle;
 
@@ -107,7 +107,7 @@ public class BunnyJump : MonoBehaviour
             // Scales the speed relative to a beat of 0.48 s, then divides it by 1.4.
             velocity *= 0.48f / beat;
         }
-        velocity /= distanceMultipler;
+        velocity /= distanceMultiplier;
         initialPosition = direction;
         initialPosition.z = 0;
         cR = GetComponent<SpriteRenderer>();

@@ -199,14 +199,14 @@ public class BunnySpawner : MonoBehaviour {
         bool skipBunny = false;
         int previousGod = 0;
         
-        Color[] rhinoColors1 = { new Color(0, 1, 0.3568627f), new Color(0, 1, 0.7333333f), new Color(0.5647059f, 0, 1) };
-        Color[] bearColors1 = { new Color(1f, 0, 0)         , new Color(1, 0.8313726f, 0), new Color(1, 0f,0.4313726f) };
-        Color[] bullColors1 = { new Color(1, 0, 0.9333334f) , new Color(0f, 0.8078431f, 0.8980392f), new Color(0.5647059f, 0.0f, 1) };
+        Color[] rhinoBunnyColors = { new Color(0, 1, 0.3568627f), new Color(0, 1, 0.7333333f), new Color(0.5647059f, 0, 1) };
+        Color[] bearBunnyColors = { new Color(1f, 0, 0)         , new Color(1, 0.8313726f, 0), new Color(1, 0f,0.4313726f) };
+        Color[] bullBunnyColors = { new Color(1, 0, 0.9333334f) , new Color(0f, 0.8078431f, 0.8980392f), new Color(0.5647059f, 0.0f, 1) };
         Color[] colorGodsList = null;
         switch(GlobalData.selectedGod){
-            case GlobalData.Gods.RHINO:     colorGodsList = rhinoColors1; break;
-            case GlobalData.Gods.BEAR:      colorGodsList = bearColors1;  break;
-            case GlobalData.Gods.BULL:      colorGodsList = bullColors1;  break;
+            case GlobalData.Gods.RHINO:     colorGodsList = rhinoBunnyColors; break;
+            case GlobalData.Gods.BEAR:      colorGodsList = bearBunnyColors;  break;
+            case GlobalData.Gods.BULL:      colorGodsList = bullBunnyColors;  break;
         }
         
         for (int b = 0; b < maxCount; b++)

@@ -16,7 +16,7 @@ public class Dance : MonoBehaviour {
 
 	float timeOfMove;
 	float timeOfMove2;
-	Vector2 touchPosition;
+	Vector2 lastTapDirection;
 	float beat;
 	int touchCount;
 
@@ -378,7 +378,7 @@ public class Dance : MonoBehaviour {
 							cR.transform.localScale = scale;
 						}
 						// Kept for comparison when a second tap arrives.
-						touchPosition = direction;
+						lastTapDirection = direction;
 					}
 					else{
 						//double
@@ -386,7 +386,7 @@ public class Dance : MonoBehaviour {
 						pos.z = 0;
 						Vector3 direction = pos.normalized;
 
-						Vector3 prevDir = touchPosition;
+						Vector3 prevDir = lastTapDirection;
 
 						float v1 = Vector3.Dot(direction, new Vector3(0, 1, 0));
 						float v2 = Vector3.Dot(prevDir, new Vector3(0, 1, 0));

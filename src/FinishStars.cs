@@ -96,32 +96,32 @@ public class FinishStars : MonoBehaviour
             Vector2 pos = new Vector2(-size2 + 2, size - 1.4f);
             Vector2 pos2 = new Vector2(size2 - 2, size - 1.4f);
 
-            bool bTe = true;
+            bool stayOnScreen = true;
 
-            // With no touch, bTe stays true, so only a touch outside both corners leaves. Only a
-            // touch that has just begun counts, so a held touch acts once.
+            // With no touch, stayOnScreen stays true, so only a touch outside both corners leaves.
+            // Only a touch that has just begun counts, so a held touch acts once.
             if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
             {
-                Vector3 throwDirection = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
-                if (throwDirection.x < pos.x && throwDirection.y > pos.y)
+                Vector3 touchPoint = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
+                if (touchPoint.x < pos.x && touchPoint.y > pos.y)
                 { 
                     Application.OpenURL("http://windowsphone.com/s?appid=YOUR_APP_ID");
-                    bTe = true;
+                    stayOnScreen = true;
                 }
-                else if (throwDirection.x > pos2.x && throwDirection.y > pos2.y)
+                else if (touchPoint.x > pos2.x && touchPoint.y > pos2.y)
                 {
                     share = true;
-                    bTe = true;
+                    stayOnScreen = true;
                     // The screenshot is taken in PostRender, after the frame has been drawn.
                     StartCoroutine("PostRender");
                 }
                 else
                 {
-                    bTe = false;
+                    stayOnScreen = false;
                 }
             }
 
-            if (!bTe)
+            if (!stayOnScreen)
             {
                 GlobalData.toSelectScreen = true;
                 GlobalData.startAtSelect = true;

@@ -23,9 +23,9 @@ public class GoToURLOnClick : MonoBehaviour {
 	/// Losing focus or pausing counts as leaving the app; coming back does not clear it, so the
 	/// check after one second still sees that the app was left. Each press starts it clear.
 	/// </summary>
-	void OnApplicationFocus(bool isPaused)
+	void OnApplicationFocus(bool hasFocus)
 	{
-		isAppLeft = isAppLeft || !isPaused;
+		isAppLeft = isAppLeft || !hasFocus;
 	}
 
 	void OnApplicationPause(bool inIsPause)

@@ -44,29 +44,27 @@ public class Percentage : MonoBehaviour
 
   private uint GetPercentageFromTime(float gameTime, float totalTime, float startTime)
   {
-    float precision = 0f;
+    float fraction = 0f;
     // Before any kill the start time stays at -1, so progress reads 0%.
     if (startTime > 0f)
     {
       // Fraction of the span from first kill to the end, e.g. game 30, start 10, total 50 gives
       // 0.5, which is 50%.
-      precision = ((gameTime - startTime) / (totalTime - startTime));
+      fraction = ((gameTime - startTime) / (totalTime - startTime));
     }
 
-    uint percentage = (uint)Mathf.FloorToInt((100f * precision));
+    uint percentage = (uint)Mathf.FloorToInt((100f * fraction));
 
     return percentage;
   }
 
   public void SetPercentageValue(uint percentage)
   {
-    uint _percentage = percentage;
-
-    onesR.sprite = numbers[_percentage % 10];
+    onesR.sprite = numbers[percentage % 10];
     // A single digit hides the tens sprite, so 7 shows as "7" and not "07".
-    if ((_percentage / 10) > 0)
+    if ((percentage / 10) > 0)
     {
-      tenthsR.sprite = (numbers[(_percentage / 10) % 10]);
+      tenthsR.sprite = (numbers[(percentage / 10) % 10]);
     }
     else
     {
@@ -76,18 +74,18 @@ public class Percentage : MonoBehaviour
 
   public int GetPercentage(float time)
   {
-    uint _percentage = GetPercentageFromTime(time, realDuration, firstKillTime);
-    return (int) _percentage;
+    uint percentage = GetPercentageFromTime(time, realDuration, firstKillTime);
+    return (int) percentage;
   }
 
   public void SetPercentage(float time)
   {
-    uint _percentage = GetPercentageFromTime(time, realDuration, firstKillTime);
+    uint percentage = GetPercentageFromTime(time, realDuration, firstKillTime);
 
-    onesR.sprite = numbers[_percentage % 10];
-    if ((_percentage / 10) > 0)
+    onesR.sprite = numbers[percentage % 10];
+    if ((percentage / 10) > 0)
     {
-      tenthsR.sprite = (numbers[(_percentage / 10) % 10]);
+      tenthsR.sprite = (numbers[(percentage / 10) % 10]);
       if (autoReposition)
         parentT.position = new Vector3(0f, 0f, 0f);
     }

@@ -17,19 +17,18 @@ public class PositionToScreen : MonoBehaviour
   void CalcPos()
   {
     float height = Camera.main.orthographicSize;
-    float width = height;
     float screenW = height * Camera.main.aspect;
     // Only the first set flag applies, in this order; with none set the top-left corner is used.
     if (rightBottom)
-      pos = new Vector3(screenW - position.x, -width + position.y);
+      pos = new Vector3(screenW - position.x, -height + position.y);
     else if (leftBottom)
-      pos = new Vector3(-screenW + position.x, -width + position.y);
+      pos = new Vector3(-screenW + position.x, -height + position.y);
     else if (rightTop)
-      pos = new Vector3(screenW - position.x, width - position.y);
+      pos = new Vector3(screenW - position.x, height - position.y);
     else if (topCenter)
-      pos = new Vector3(0f + position.x, width - position.y);
+      pos = new Vector3(0f + position.x, height - position.y);
     else
-      pos = new Vector3(-screenW + position.x, width - position.y);
+      pos = new Vector3(-screenW + position.x, height - position.y);
 
     transform.localPosition = pos;
     calc = true;

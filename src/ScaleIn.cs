@@ -9,7 +9,7 @@ public class ScaleIn : MonoBehaviour
   private bool rgb = false;
   private float time;
   private Shake shake;
-  private effects effectz;
+  private effects cameraEffects;
   private Transform cTransform;
 
   void Awake()
@@ -21,7 +21,7 @@ public class ScaleIn : MonoBehaviour
   void Start()
   {
     shake = Camera.main.GetComponent<Shake>();
-    effectz = Camera.main.GetComponent<effects>();
+    cameraEffects = Camera.main.GetComponent<effects>();
   }
 
   /// <summary>
@@ -60,7 +60,7 @@ public class ScaleIn : MonoBehaviour
           t *= t;
           t = Mathf.Clamp(t, 0f, 1f);
           t = 1 - t;
-          effectz.Shatter(t * 0.5f);
+          cameraEffects.Shatter(t * 0.5f);
         }
       }
   }

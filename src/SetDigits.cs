@@ -9,7 +9,7 @@ public class SetDigits : MonoBehaviour
   SpriteRenderer d1;
   SpriteRenderer d2;
   SpriteRenderer d3;
-  Vector3 positon;
+  Vector3 position;
   bool loaded = false;
 
   // Use this for initialization
@@ -18,7 +18,7 @@ public class SetDigits : MonoBehaviour
     this.d1 = num1.GetComponent<SpriteRenderer>();
     this.d2 = num2.GetComponent<SpriteRenderer>();
     this.d3 = num3.GetComponent<SpriteRenderer>();
-    positon = transform.localPosition;
+    position = transform.localPosition;
     loaded = true;
   }
 
@@ -29,7 +29,7 @@ public class SetDigits : MonoBehaviour
   {
     if (!loaded)
     {
-      positon = transform.localPosition;
+      position = transform.localPosition;
       loaded = true;
     }
 
@@ -45,7 +45,7 @@ public class SetDigits : MonoBehaviour
       this.d1.enabled = true;
       d1.sprite = digits[number];
 
-      transform.localPosition = positon + new Vector3(-0.16f, 0f, 0f);
+      transform.localPosition = position + new Vector3(-0.16f, 0f, 0f);
     }
     else if (number < 100)
     {
@@ -56,7 +56,7 @@ public class SetDigits : MonoBehaviour
       d2.sprite = this.digits[number/10];
       d1.sprite = this.digits[number%10];
 
-      transform.localPosition = positon + new Vector3(-0.06f, 0f, 0f);
+      transform.localPosition = position + new Vector3(-0.06f, 0f, 0f);
     }
     else
     {
@@ -67,7 +67,7 @@ public class SetDigits : MonoBehaviour
       this.d3.sprite = digits[1];
       this.d2.sprite = digits[0];
       this.d1.sprite = digits[0];
-      transform.localPosition = positon;
+      transform.localPosition = position;
     }
   }
 

@@ -59,7 +59,7 @@ public class Shake : MonoBehaviour
     return pos;
   }
 
-  public void ShakeCamera(float duration, float hz, float amplitude, bool shakeNextA = false)
+  public void ShakeCamera(float duration, float hz, float amplitude, bool balanceNext = false)
   {
     this.duration = duration;
     this.hz = hz;
@@ -67,7 +67,7 @@ public class Shake : MonoBehaviour
     time = 0f;
     shaking = true;
     // The balance camera is switched back on after the shake only when asked for.
-    balanceNext = shakeNextA;
+    this.balanceNext = balanceNext;
 
     if (balance)
     {

@@ -28,9 +28,9 @@ public class Share : MonoBehaviour
   /// Losing focus or pausing sets the flag to show the app was left; coming back leaves it set.
   /// Each press starts it clear.
   /// </summary>
-  void OnApplicationFocus(bool isPaused)
+  void OnApplicationFocus(bool hasFocus)
   {
-      isAppLeft = isAppLeft || !isPaused;
+      isAppLeft = isAppLeft || !hasFocus;
   }
     
   void OnApplicationPause( bool inIsPause )

@@ -111,13 +111,13 @@ public class SpriteManager : MonoBehaviour {
 		spritesArrays.Add("rhino_dance", rhino_dance); 
 		
 		// Frames 10 down to 6, in reverse order, so the move plays backwards through the sheet.
-		Sprite[] bear_moves_normaal = new Sprite[5]; //6-10
-		bear_moves_normaal[0]=bear_sheet[10];
-		bear_moves_normaal[1]=bear_sheet[9];
-		bear_moves_normaal[2]=bear_sheet[8];
-		bear_moves_normaal[3]=bear_sheet[7];
-		bear_moves_normaal[4]=bear_sheet[6];
-		spritesArrays.Add("bear_moves_normal", bear_moves_normaal); 
+		Sprite[] bear_moves_normal = new Sprite[5]; //6-10
+		bear_moves_normal[0]=bear_sheet[10];
+		bear_moves_normal[1]=bear_sheet[9];
+		bear_moves_normal[2]=bear_sheet[8];
+		bear_moves_normal[3]=bear_sheet[7];
+		bear_moves_normal[4]=bear_sheet[6];
+		spritesArrays.Add("bear_moves_normal", bear_moves_normal); 
 		
 		Sprite[] rhino_moves_normal = new Sprite[5]; //6-10
 		rhino_moves_normal[0]=rhino_sheet[10];
@@ -127,13 +127,13 @@ public class SpriteManager : MonoBehaviour {
 		rhino_moves_normal[4]=rhino_sheet[6];
 		spritesArrays.Add("rhino_moves_normal", rhino_moves_normal); 
 
-		Sprite[] bull_moves_normaal = new Sprite[5]; //6-10
-		bull_moves_normaal[0]=bull_sheet[10];
-		bull_moves_normaal[1]=bull_sheet[9];
-		bull_moves_normaal[2]=bull_sheet[8];
-		bull_moves_normaal[3]=bull_sheet[7];
-		bull_moves_normaal[4]=bull_sheet[6];
-		spritesArrays.Add("bull_moves_normal", bull_moves_normaal); 
+		Sprite[] bull_moves_normal = new Sprite[5]; //6-10
+		bull_moves_normal[0]=bull_sheet[10];
+		bull_moves_normal[1]=bull_sheet[9];
+		bull_moves_normal[2]=bull_sheet[8];
+		bull_moves_normal[3]=bull_sheet[7];
+		bull_moves_normal[4]=bull_sheet[6];
+		spritesArrays.Add("bull_moves_normal", bull_moves_normal); 
 		// Frames 11-31 in a hand-set order that is not monotonic; the same order is used for all
 		// three characters, so each sheet needs at least 32 sprites.
 		Sprite[] rhino_moves_double = new Sprite[21]{

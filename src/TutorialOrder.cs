@@ -126,16 +126,16 @@ public class TutorialOrder : MonoBehaviour {
     {
         float input = source.time - GlobalData.inputDelay;
 
-        float intInput = input % 0.6666f;
-        float intTime = time % 0.6666f;
+        float songPhase = input % 0.6666f;
+        float timePhase = time % 0.6666f;
 
-        if (intInput > intTime)
+        if (songPhase > timePhase)
         {
-            time += intInput - intTime;
+            time += songPhase - timePhase;
         }
         else
         {
-            time += intInput + (0.6666f - intTime);
+            time += songPhase + (0.6666f - timePhase);
         }
     }
 

@@ -51,13 +51,13 @@ public class shadeEffect : MonoBehaviour {
 		RenderTexture temp = RenderTexture.active;
 		RenderTexture.active = destination;
 		// Sized from the source: the destination is null when the camera draws to the screen.
-		Texture2D shim = new Texture2D (source.width, source.height);
+		Texture2D frame = new Texture2D (source.width, source.height);
 		// Runs every frame, reading the shaded frame back and overwriting shade.png in the working
 		// directory.
-		shim.ReadPixels (new Rect (0, 0, shim.width, shim.height), 0, 0);
-		byte[] bytes = shim.EncodeToPNG ();
+		frame.ReadPixels (new Rect (0, 0, frame.width, frame.height), 0, 0);
+		byte[] bytes = frame.EncodeToPNG ();
 		System.IO.File.WriteAllBytes ("shade.png", bytes);
-		DestroyImmediate (shim);
+		DestroyImmediate (frame);
 		RenderTexture.active = temp;
 	}
 }
