@@ -17,8 +17,7 @@ public static class AngleGenerator
     {
         float phi = Mathf.Abs(alpha - beta);
         // Takes the shorter way round the circle, so 350° and 10° come out 20° apart.
-        float distance = phi > Mathf.PI ? 2 * Mathf.PI - phi : phi;
-        return distance;
+        return phi > Mathf.PI ? 2 * Mathf.PI - phi : phi;
     }
     
     public static float GetAngle()

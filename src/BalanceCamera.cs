@@ -28,8 +28,7 @@ public class BalanceCamera : MonoBehaviour {
 		float mt = 1-t;
 		float mt2 = mt * mt;
 		float mt3 = mt2 * mt;
-		Vector2 v = p0 * mt3 + 3 * p1 * mt2 * t + 3 * p2 * mt * t2 + p3 * t3;
-		return v;
+		return p0 * mt3 + 3 * p1 * mt2 * t + 3 * p2 * mt * t2 + p3 * t3;
 	}
 
 	// Update is called once per frame

@@ -63,8 +63,7 @@ public class BunnyJump : MonoBehaviour
     Vector2 PositionFromAngle(float angle, float radius)
     {
         // An angle of 0 points up the y axis. Angles are in radians and grow clockwise.
-        Vector2 res = new Vector2(Mathf.Sin(angle) * radius, Mathf.Cos(angle) * radius * ELLIPSE_RATIO);
-        return res;
+        return new Vector2(Mathf.Sin(angle) * radius, Mathf.Cos(angle) * radius * ELLIPSE_RATIO);
     }
     public void Startingu()
     {
@@ -160,9 +159,7 @@ public class BunnyJump : MonoBehaviour
 
         float ellipsePointDistance = ellipsePoint.magnitude;
 
-        float distDifference = distance - ellipsePointDistance;
-
-        return distDifference;
+        return distance - ellipsePointDistance;
     }
 
     /// <summary>
@@ -331,7 +328,7 @@ public class BunnyJump : MonoBehaviour
             else
             {
                 float animationPart = BUNNY_DEATH_ANIMATION_DURATION / deathFrames.Length;
-                int deathIndex = (int)Mathf.FloorToInt(timeInDeathAnimation / animationPart);
+                int deathIndex = Mathf.FloorToInt(timeInDeathAnimation / animationPart);
 
                 // Set the animation frame
                 cR.sprite = deathFrames[deathIndex];

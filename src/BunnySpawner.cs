@@ -388,7 +388,7 @@ public class BunnySpawner : MonoBehaviour {
             // s; between those, frame time keeps motion smooth.
             if(!started || Time.deltaTime > 0.03f)
             {
-                time = ((float)audio.timeSamples * freq) - GlobalData.inputDelay;
+                time = (audio.timeSamples * freq) - GlobalData.inputDelay;
                 started = true;
             }else
             {
@@ -492,7 +492,7 @@ public class BunnySpawner : MonoBehaviour {
                     fxParticlesControl[fxPointer].Reset();
                     fxParticles[fxPointer++].transform.position = worldPosition;
                     latestTouch = time;
-                    lastTouchPosition = (Vector2)worldPosition;
+                    lastTouchPosition = worldPosition;
                     
                     if (partUpdate)
                     {

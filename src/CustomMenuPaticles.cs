@@ -89,7 +89,7 @@ public class CustomMenuPaticles : MonoBehaviour {
         // Wraps time every 100 periods to keep float precision from decaying over long sessions.
         time = time%(100f * beat);
 
-        float curM = (float)(time % beat) / beat;
+        float curM = (time % beat) / beat;
         float alpha = 1;
 
         // Growth saturates after the first period, so orbits expand once and then stay at full

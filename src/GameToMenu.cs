@@ -108,7 +108,7 @@ public class GameToMenu : MonoBehaviour
 			// The screen slides up 15 world units; the particles follow it and fade out over the
 			// first half.
 			screenTransform.position = new Vector3(0, a*15, 0);
-			particles.globalOffset = (Vector2)screenTransform.position;
+			particles.globalOffset = screenTransform.position;
 			particles.fade = Mathf.Clamp(1-a*2, 0, 1);
 
             // Maps the screen position to a 0..1 centre where 0.5 is the middle; rising one full

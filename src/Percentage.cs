@@ -53,9 +53,7 @@ public class Percentage : MonoBehaviour
       fraction = ((gameTime - startTime) / (totalTime - startTime));
     }
 
-    uint percentage = (uint)Mathf.FloorToInt((100f * fraction));
-
-    return percentage;
+    return (uint)Mathf.FloorToInt((100f * fraction));
   }
 
   public void SetPercentageValue(uint percentage)
@@ -74,8 +72,7 @@ public class Percentage : MonoBehaviour
 
   public int GetPercentage(float time)
   {
-    uint percentage = GetPercentageFromTime(time, realDuration, firstKillTime);
-    return (int) percentage;
+    return (int)GetPercentageFromTime(time, realDuration, firstKillTime);
   }
 
   public void SetPercentage(float time)

@@ -67,7 +67,7 @@ public class START : MonoBehaviour
 
       if (meter.refCount == meter.count)
       {
-        meter.fpsAverage = (float)meter.refCount / meter.fpsSum;
+        meter.fpsAverage = meter.refCount / meter.fpsSum;
         meter.fpsSum = 0f;
         meter.count = 0;
         isUpdated = true;

@@ -55,8 +55,7 @@ public class Shake : MonoBehaviour
     float u = 1f - t;
     float u2 = u * u;
     float u3 = u2 * u;
-    Vector2 pos = p0 * u3 + p1 * 3f * u2 * t + p2 * 3f * u * t2 + p3 * t3;
-    return pos;
+    return p0 * u3 + p1 * 3f * u2 * t + p2 * 3f * u * t2 + p3 * t3;
   }
 
   public void ShakeCamera(float duration, float hz, float amplitude, bool balanceNext = false)
@@ -92,9 +91,7 @@ public class Shake : MonoBehaviour
       Vector2 p1 = shakeControlPoints[index] * amplitude;
       Vector2 p2 = shakeControlPoints[index + 1] * amplitude;
       Vector2 p3 = shakeData[index + 1] * amplitude;
-      float evalT = t;
-
-      pos = Bezier(p0, p0+p1, p3-p2, p3, evalT);
+      pos = Bezier(p0, p0+p1, p3-p2, p3, t);
       // Falls off quadratically to nothing by the end of the shake.
       pos *= (1f - timecalc)*(1f-timecalc);
       pos.z = -10f;

@@ -38,7 +38,7 @@ public class Tester : MonoBehaviour {
 	void Update () {
 
 		// Shifts the playback time back by 0.1 s before testing it against the beat.
-		time = (float)audio.timeSamples*freq - 0.1f;
+		time = audio.timeSamples*freq - 0.1f;
 
 		if(!playing){
 			if(Input.GetMouseButtonDown(0)){
