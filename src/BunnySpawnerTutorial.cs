@@ -77,7 +77,7 @@ public class BunnySpawnerTutorial : MonoBehaviour {
             BunnyJump bunnyJump = bunny.GetComponent<BunnyJump>();
             // Creatures come every two beats; after the first, the rest wait two beats more, e.g.
             // b=1 starts at 1.33332 + 0.666666 + 1.33332 = 3.33.
-            bunnyJump.startTime = (2*b * 0.66666f) + 0.666666f + ((b == 0)? 0:1.33332f);
+            bunnyJump.startTime = (2*b * beat) + 0.666666f + ((b == 0)? 0:1.33332f);
             bunnyJump.expectedBunnyLifetime = jumpTime;
             
             bunnyJump.beat = beat;

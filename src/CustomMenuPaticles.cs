@@ -109,7 +109,7 @@ public class CustomMenuPaticles : MonoBehaviour {
             float mangle = angle % PI2;
             // Nudges the step angle away from multiples of a full turn, where every particle in an
             // orbit would stack on one point.
-            if (mangle < 0.04f || mangle > ((2 * Mathf.PI) - 0.04f)) {
+            if (mangle < 0.04f || mangle > (PI2 - 0.04f)) {
                 angle += 0.2f;
             }
             Vector2 tempV = RotatePoint(tempP, pangle + angle);
@@ -137,7 +137,7 @@ public class CustomMenuPaticles : MonoBehaviour {
                 // Brightness varies per particle from 0.6 to 1.6 times its palette colour.
                 Color c = colors[i % colors.Length] * (1 + ((i * angle) % 1) - 0.4f);
                 c.a = alpha * fadeEf * fadeEf * dist * rectEf * fade;
-                float size = tempScale * ((i * angle % 0.7f) + 1f - 0.7f);
+                float size = tempScale * ((i * angle % SCALE_VARIETY) + 1f - SCALE_VARIETY);
                 particles[j * countInOrbit + i].size = size;
                 particles[j * countInOrbit + i].color = c;
                 particles[j * countInOrbit + i].position = new Vector3(v.x, v.y, 0);

@@ -142,7 +142,7 @@ public class CustomParticles : MonoBehaviour {
             angle += seed * 6;
             float mangle = angle % PI2;
             // Skips step angles near a full turn so an orbit's particles do not overlap.
-            if (mangle < 0.04f || mangle > ((2 * Mathf.PI) - 0.04f)) {
+            if (mangle < 0.04f || mangle > (PI2 - 0.04f)) {
                 angle += 0.2f;
             }
             Vector2 tempV = RotatePoint(tempP, pangle + angle);
@@ -152,7 +152,7 @@ public class CustomParticles : MonoBehaviour {
                 // Brightness varies per particle between 0.6 and 1.6 times its palette colour.
                 Color c = colors[i % colors.Length] * (1 + ((i * angle) % 1) - 0.4f);
                 c.a = alpha;
-                float size = tempScale * ((i * angle % 0.7f) + 1f - 0.7f);
+                float size = tempScale * ((i * angle % SCALE_VARIETY) + 1f - SCALE_VARIETY);
                 particles[j * countInOrbit + i].size = size;
                 particles[j * countInOrbit + i].color = c;
                 particles[j * countInOrbit + i].position = new Vector3(v.x, v.y, 0);
