@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>J13 to J17: a level of the GameScreen scene, played by frames, taps and clicks.</summary>
+/// <summary>A level of the GameScreen scene, played by frames, taps and clicks.</summary>
 public class LevelTests : EngineTest
 {
     static GameScreen Build(uint creatures)

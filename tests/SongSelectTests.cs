@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J8 to J12: the select screen of the menu scene, the select effect and the count-in.</summary>
+/// <summary>The select screen of the menu scene, the select effect and the count-in.</summary>
 public class SongSelectTests : EngineTest
 {
     /// <summary>The objects of the select screen that the tests drive; index 0, 1, 2 is Rhino, Bear, Bull.</summary>
